@@ -1,3 +1,4 @@
+using ExcelDBTools;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using ExcelDna.Integration.CustomUI;

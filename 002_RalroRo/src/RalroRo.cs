@@ -1,3 +1,4 @@
+using ExcelDBTools;
 using ExcelDna.Integration;
 using ExcelDna.Integration.CustomUI;
 using System;
@@ -661,12 +662,12 @@ namespace RalroRo
                         case "N":
                             // "N" only matches the exact text "= ?id" and turns it into "IS NULL";
                             // any other spelling of the placeholder is left in the SQL.
-                            subRes2 = subRes2.Replace(string.Format("= ?{0}", substitutionParameter.SqlDtlId), "IS NULL");
+                            subRes2 = replacePlaceholder(subRes2, string.Format("= ?{0}", substitutionParameter.SqlDtlId), "IS NULL");
                             break;
                         case "D":
                             // "D" pastes effectiveDateLogic into the SQL as it stands, with no
                             // quoting.
-                            subRes2 = subRes2.Replace(string.Format("?{0}", substitutionParameter.SqlDtlId), substitutionParameter.effectiveDateLogic);
+                            subRes2 = replacePlaceholder(subRes2, string.Format("?{0}", substitutionParameter.SqlDtlId), substitutionParameter.effectiveDateLogic);
                             break;
                         case "E":
                             // Arguments are registered with AllowReference, so a cell can arrive
@@ -708,9 +709,7 @@ namespace RalroRo
         }
 
         /// <summary>
-        /// Replaces "?sqlDtlId" with a literal of the given type. Replace is a plain text match, so
-        /// "?1" also matches the start of "?12"; with SqlDtlId 1 and 12 in one template, the value
-        /// for 1 is written into "?12" as well, leaving a trailing "2".
+        /// Replaces "?sqlDtlId" with a literal of the given type; "?1" leaves "?12" alone.
         /// </summary>
         private static string getSubstitutionValue(string sql, string dataType, string whichValue, int sqlDtlId)
         {
@@ -719,7 +718,7 @@ namespace RalroRo
                 case "text":
                     // Single quotes are doubled so a value like O'Brien becomes 'O''Brien'. A null
                     // value gives '' here.
-                    sql = sql.Replace(string.Format("?{0}", sqlDtlId), string.Format("'{0}'", whichValue == null ? null : whichValue.Replace("'", "''")));
+                    sql = replacePlaceholder(sql, string.Format("?{0}", sqlDtlId), string.Format("'{0}'", whichValue == null ? null : whichValue.Replace("'", "''")));
                     break;
                 case "numeric":
                     double valNumeric;
@@ -729,24 +728,32 @@ namespace RalroRo
                     var numericText = double.TryParse(whichValue, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out valNumeric)
                                       || double.TryParse(whichValue, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.CurrentCulture, out valNumeric)
                                       ? valNumeric.ToString("R", System.Globalization.CultureInfo.InvariantCulture) : "NULL";
-                    sql = sql.Replace(string.Format("?{0}", sqlDtlId), string.Format("{0}", numericText));
+                    sql = replacePlaceholder(sql, string.Format("?{0}", sqlDtlId), string.Format("{0}", numericText));
                     break;
                 case "dateTime":
                     DateTime valDateTime;
                     // A failed parse leaves DateTime.MinValue, which is still written into the
                     // SQL. The value is formatted in the current culture.
                     DateTime.TryParse(whichValue, out valDateTime);
-                    sql = sql.Replace(string.Format("?{0}", sqlDtlId), string.Format("'{0}'", valDateTime.ToString()));
+                    sql = replacePlaceholder(sql, string.Format("?{0}", sqlDtlId), string.Format("'{0}'", valDateTime.ToString()));
                     break;
                 case "date":
                     DateTime valDate;
                     DateTime.TryParse(whichValue, out valDate);
                     // Only the short date in the current culture is written, so the server has to
                     // read that format.
-                    sql = sql.Replace(string.Format("?{0}", sqlDtlId), string.Format("'{0}'", valDate.ToShortDateString()));
+                    sql = replacePlaceholder(sql, string.Format("?{0}", sqlDtlId), string.Format("'{0}'", valDate.ToShortDateString()));
                     break;
             }
             return sql;
+        }
+
+        /// <summary>
+        /// Replaces each placeholder that no digit follows, so "?1" does not match inside "?12".
+        /// </summary>
+        private static string replacePlaceholder(string sql, string placeholder, string value)
+        {
+            return System.Text.RegularExpressions.Regex.Replace(sql, System.Text.RegularExpressions.Regex.Escape(placeholder) + @"(?!\d)", m => value ?? "");
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using ExcelDBTools;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,5 @@
 using System.Data.Entity;
+using RalroRo;
 using System.Data.Entity.Infrastructure;
 using System.Data.Entity.ModelConfiguration.Conventions;
 
@@ -16,6 +17,19 @@ namespace ExcelDBTools
                                    res://*/DraleTra.ssdl|
                                    res://*/DraleTra.msl;
                           provider=System.Data.SqlServerCe.4.0;"), true)
+        {
+            base.Database.Connection.ConnectionString = connectionString;
+        }
+
+        /// <summary>
+        /// As above; contextOwnsConnection says whether the context owns and disposes the
+        /// ObjectContext.
+        /// </summary>
+        public DraleTraEntities(string connectionString, bool contextOwnsConnection)
+            : base(new System.Data.Entity.Core.Objects.ObjectContext(@"metadata=res://*/DraleTra.csdl|
+                                   res://*/DraleTra.ssdl|
+                                   res://*/DraleTra.msl;
+                          provider=System.Data.SqlServerCe.4.0;"), contextOwnsConnection)
         {
             base.Database.Connection.ConnectionString = connectionString;
         }
