@@ -12,6 +12,8 @@ source examples/datasource/postgres.sh "$RUN/pg" 54331
 trap pg_stop EXIT
 status=0
 for dll in tests/*/bin/Debug/net48/*.Tests.dll; do
-  xvfb-run -a mono "$RUNNER" "$dll" -noshadow -parallel none || status=1
+  # The runner sits beside the tests, so the tool finds CleanDB.sdf in its start-up folder.
+  cp "$(dirname "$RUNNER")"/* "$(dirname "$dll")"/
+  (cd "$(dirname "$dll")" && xvfb-run -a mono xunit.console.exe "$(basename "$dll")" -noshadow -parallel none) || status=1
 done
 exit $status

@@ -51,8 +51,7 @@ namespace RalroRo
         }
 
         /// <summary>
-        /// Any key under HKEY_CURRENT_USER: "" when the key does not exist, the default when only
-        /// the value is missing.
+        /// Any value under HKEY_CURRENT_USER; the default when it is missing.
         /// </summary>
         public static string read_any_registry_value(string keyPath, string valueName, string defaultValue)
         {
@@ -60,7 +59,7 @@ namespace RalroRo
             {
                 using (RegistryKey key = Registry.CurrentUser.OpenSubKey(keyPath.TrimEnd('\\')))
                 {
-                    return key == null ? "" : Convert.ToString(key.GetValue(valueName, defaultValue));
+                    return key == null ? defaultValue : Convert.ToString(key.GetValue(valueName, defaultValue));
                 }
             }
             catch
@@ -86,6 +85,27 @@ namespace RalroRo
             {
                 return "NOREG";
             }
+        }
+
+        /// <summary>
+        /// The Office version ("16.0" to "11.0") of the newest Excel that has run for this user,
+        /// or "" when none has; logged to the message center.
+        /// </summary>
+        public static string excelType()
+        {
+            foreach (string version in new[] { "16.0", "15.0", "14.0", "12.0", "11.0" })
+            {
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey(string.Format(@"Software\Microsoft\Office\{0}\Excel", version)))
+                {
+                    if (key != null)
+                    {
+                        BelmeTo.error_handler(string.Format("Excel {0} found.", version));
+                        return version;
+                    }
+                }
+            }
+            BelmeTo.error_handler("No Excel installation found for this user.");
+            return "";
         }
 
         /// <summary>

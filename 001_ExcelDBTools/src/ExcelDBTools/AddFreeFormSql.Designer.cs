@@ -168,7 +168,7 @@ namespace ExcelDBTools
             // 
             // sqlDetailBindingSource
             // 
-            this.sqlDetailBindingSource.DataSource = typeof(sqlDtl);
+            this.sqlDetailBindingSource.DataSource = typeof(RalroRo.sqlDtl);
             // 
             // statusStrip1
             // 

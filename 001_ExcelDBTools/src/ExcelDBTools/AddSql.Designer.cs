@@ -667,7 +667,7 @@ namespace ExcelDBTools
             // 
             // sqlDetailBindingSource
             // 
-            this.sqlDetailBindingSource.DataSource = typeof(sqlDtl);
+            this.sqlDetailBindingSource.DataSource = typeof(RalroRo.sqlDtl);
             // 
             // AddSql
             // 

@@ -1,5 +1,4 @@
-using Microsoft.Data.Schema.ScriptDom;
-using Microsoft.Data.Schema.ScriptDom.Sql;
+using Microsoft.SqlServer.TransactSql.ScriptDom;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -111,7 +110,7 @@ namespace ExcelDBTools
         /// <summary>
         /// reads the tables (and the join fields) from the FROM clause
         /// </summary>
-        private List<sqlTables> getListOfTables(TSqlStatement tss, IList<TableSource> tableSources)
+        private List<sqlTables> getListOfTables(TSqlStatement tss, IList<TableReference> tableSources)
         {
             // Walks the tokens of each FROM source. The first run of identifier and dot tokens is
             // the table name. Identifiers after a whitespace token go to the alias. A comma, LEFT,
@@ -126,7 +125,7 @@ namespace ExcelDBTools
             List<sqlTables> result = new List<sqlTables>();
             if (tableSources != null)
             {
-                foreach (TableSource source in tableSources)
+                foreach (TableReference source in tableSources)
                 {
                     // spaceCount and inOnClause start fresh for each source. inTableName is always
                     // cleared by the flush at the end of the source.
@@ -157,7 +156,7 @@ namespace ExcelDBTools
                         {
                             if (token.TokenType != TSqlTokenType.WhiteSpace || inWhereField)
                             {
-                                if (token.TokenType == TSqlTokenType.Identifier || token.TokenType == TSqlTokenType.QuotedIdentifier || token.TokenType == TSqlTokenType.Dot)
+                                if (token.TokenType == TSqlTokenType.Identifier || token.TokenType == TSqlTokenType.QuotedIdentifier || token.TokenType == TSqlTokenType.AsciiStringOrQuotedIdentifier || token.TokenType == TSqlTokenType.Dot)
                                 {
                                     lastWhereFieldIdentifier = token.Text.Replace("\"", "");
                                     inWhereField = true;
@@ -183,7 +182,7 @@ namespace ExcelDBTools
                             // Before any whitespace (spaceCount 0) tokens build the name, e.g.
                             // "dbo", ".", "Orders". Identifiers after whitespace build the alias.
                             // AS is a keyword token, so it is never appended.
-                            if (token.TokenType == TSqlTokenType.Identifier || token.TokenType == TSqlTokenType.QuotedIdentifier || token.TokenType == TSqlTokenType.Dot)
+                            if (token.TokenType == TSqlTokenType.Identifier || token.TokenType == TSqlTokenType.QuotedIdentifier || token.TokenType == TSqlTokenType.AsciiStringOrQuotedIdentifier || token.TokenType == TSqlTokenType.Dot)
                             {
                                 inTableName = true;
                                 if (spaceCount == 0)
@@ -276,7 +275,7 @@ namespace ExcelDBTools
         /// <summary>
         /// reads the selected fields from the SELECT list
         /// </summary>
-        private List<sqlFields> getListOfFields(TSqlStatement tss, IList<TSqlFragment> fragments)
+        private List<sqlFields> getListOfFields(TSqlStatement tss, IList<SelectElement> fragments)
         {
             // Each SELECT element is read token by token. The last non-operator token is the
             // field, and the tokens in front of it are the qualifier. Operators and "(" are
@@ -389,7 +388,7 @@ namespace ExcelDBTools
                 for (int index = whereClause.FirstTokenIndex; index <= whereClause.LastTokenIndex; index++)
                 {
                     TSqlParserToken token = tss.ScriptTokenStream[index];
-                    if (token.TokenType == TSqlTokenType.Identifier || token.TokenType == TSqlTokenType.QuotedIdentifier)
+                    if (token.TokenType == TSqlTokenType.Identifier || token.TokenType == TSqlTokenType.QuotedIdentifier || token.TokenType == TSqlTokenType.AsciiStringOrQuotedIdentifier)
                     {
                         // An identifier after a pending field means the comparison was not against
                         // a parameter number, so the field goes to _whereSelected. Duplicate names
@@ -403,7 +402,7 @@ namespace ExcelDBTools
                             isSaved = true;
                         }
                     }
-                    if (token.TokenType == TSqlTokenType.Identifier || token.TokenType == TSqlTokenType.QuotedIdentifier || token.TokenType == TSqlTokenType.Dot)
+                    if (token.TokenType == TSqlTokenType.Identifier || token.TokenType == TSqlTokenType.QuotedIdentifier || token.TokenType == TSqlTokenType.AsciiStringOrQuotedIdentifier || token.TokenType == TSqlTokenType.Dot)
                     {
                         fullName.Append(token.Text.Replace("\"", ""));
                         lastIdentifier = token.Text.Replace("[", "").Replace("]", "").Replace("\"", "");
@@ -587,7 +586,7 @@ namespace ExcelDBTools
                                 QuerySpecification query = (QuerySpecification)((SelectStatement)statement).QueryExpression;
                                 // Each SELECT replaces the lists wholesale, so with several
                                 // statements the last one wins.
-                                _tablesSelected = getListOfTables(statement, query.FromClauses);
+                                _tablesSelected = getListOfTables(statement, query.FromClause == null ? new List<TableReference>() : query.FromClause.TableReferences);
                                 getTableSchemaAndindexes();
                                 _fieldsSelected = getListOfFields(statement, query.SelectElements);
                                 _filtersSelected = getListOfFilters(statement, query.WhereClause);

@@ -141,9 +141,7 @@ namespace ExcelDBTools
                 str = "";                
                 expire = registry.read_registry_value("", "_seltevan3", "NONE", true);
                 // "NONE" means the key is absent and "NOREG" is also treated as unset. In that
-                // case the expiry is seeded in the registry but _PGexpirationDate is not assigned
-                // on this run, so the expiry checks below use whatever value the field already
-                // holds.
+                // case the expiry is seeded in the registry and read back into _PGexpirationDate.
                 if ((expire == "NONE") || (expire == "NOREG"))
                 {
                     if (_MachineProductUsage != null)
@@ -166,6 +164,7 @@ namespace ExcelDBTools
                         registry.write_registry_value("", "_seltevan3", System.DateTime.Now.AddDays(14).ToString(), true);
 
                     }
+                    _PGexpirationDate = Convert.ToDateTime(registry.read_registry_value("", "_seltevan3", DateTime.Now.AddDays(14).ToString(), true));
                 }
                 else
                 {

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -668,6 +670,156 @@ public partial class MainForm : Form
             {
                 _db.SaveChanges();
             }
+        }
+
+        #endregion
+
+        #region connections and functions
+
+        /// <summary>
+        /// Shows the properties page of the selected connection's type.
+        /// </summary>
+        private void setSelectedRow()
+        {
+            TabPage page = null;
+            switch (_selectedConnection.connectionType)
+            {
+                case "S": page = TBPsqlServer; break;
+                case "O": page = TBPodbc; break;
+                case "E": page = TBPconnectionsExcel; break;
+            }
+            if (page == null)
+            {
+                return;
+            }
+            TBconnectionproperties.TabPages.Clear();
+            TBconnectionproperties.TabPages.Add(page);
+            GBconnectionproperties.Text = _selectedConnection.description;
+            GBconnectionproperties.Visible = true;
+        }
+
+        /// <summary>
+        /// Reads one row through the connection and reports the result in the status strip and
+        /// the message center.
+        /// </summary>
+        private void testDataConnection(dataConnections connection)
+        {
+            DataTable result = null;
+            Data.getDataBackground(ref result, connection, 1, true, new setStatusDelegate(setStatus), null);
+            setStatus("", true);
+            if (result == null || result.TableName == "ERROR")
+            {
+                toolStripStatusLabel1.Text = "Connection failed - check Message Center for error specifics.";
+                toolStripStatusLabel1.BackColor = Color.Salmon;
+                BelmeTo.error_handler(string.Format("Connection {0} failed: {1}", connection.description, result == null ? "" : result.Rows[0][0]), null, null, TMErrorTimer);
+            }
+            else
+            {
+                toolStripStatusLabel1.Text = "Connection was successful!";
+                toolStripStatusLabel1.BackColor = Color.AliceBlue;
+                BelmeTo.error_handler(string.Format("Connection {0} was successful.", connection.description), null, null, null);
+            }
+        }
+
+        /// <summary>
+        /// The functions grid's lists: function types and this user's connections.
+        /// </summary>
+        private void CMBtypeReset()
+        {
+            CMBexcelMacroTypes.DataSource = _db.functionTypes.ToList();
+            CMBexcelMacroTypes.ValueMember = "type";
+            CMBexcelMacroTypes.DisplayMember = "typeDescription";
+            CMBconnectionDescription.DataSource = _db.dataConnections.Where(p => p.userid == _thisUserId).ToList();
+            CMBconnectionDescription.ValueMember = "connectionId";
+            CMBconnectionDescription.DisplayMember = "description";
+        }
+
+        private void DGVexcelMacroRefresh()
+        {
+            ExcelMacrosBindingSource.DataSource = _db.sqlHdr.ToList();
+        }
+
+        #endregion
+
+        #region advanced
+
+        /// <summary>
+        /// Registers the add-in file for the detected bitness in Excel's list of add-ins to open
+        /// (Options\OPEN, OPEN1, ...) of the Office version util.whichOffice finds; with remove
+        /// true it is only taken out.
+        /// </summary>
+        public void write_excel_plugin(bool remove)
+        {
+            try
+            {
+                string addIn = util.getExcelDNAlocation(false, _32bitOffice);
+                string version = new Dictionary<string, string> { { "2013", "15.0" }, { "2010", "14.0" }, { "2007", "12.0" }, { "2003", "11.0" } }[util.whichOffice()];
+                using (Microsoft.Win32.RegistryKey options = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Office\" + version + @"\Excel\Options"))
+                {
+                    foreach (string name in options.GetValueNames().Where(n => n.StartsWith("OPEN") && Convert.ToString(options.GetValue(n)).Contains("RalroRo-AddIn")))
+                    {
+                        options.DeleteValue(name);
+                    }
+                    if (!remove)
+                    {
+                        int i = 0;
+                        while (options.GetValue(i == 0 ? "OPEN" : "OPEN" + i) != null) { i++; }
+                        options.SetValue(i == 0 ? "OPEN" : "OPEN" + i, string.Format("/R \"{0}\"", addIn));
+                    }
+                }
+                BelmeTo.error_handler(string.Format("{0} Excel {1} add-in: {2}", remove ? "Removed from" : "Registered with", version, addIn), null, null, null);
+            }
+            catch (Exception ex)
+            {
+                BelmeTo.error_handler(ex.Message, ex, new StackTrace(true), TMErrorTimer);
+            }
+        }
+
+        /// <summary>
+        /// The shared-database buttons show only when the licence allows a shared database.
+        /// </summary>
+        private void setSharedDatabaseButtons()
+        {
+            bool allowed = _PGsharedDatabaseAllowed == "1";
+            BTchangeDatabaseLocation.Visible = allowed;
+            LBsharedDatabase.Visible = allowed;
+            BTselectsharedfolder.Visible = allowed;
+            LBselectSharedFolder.Visible = allowed;
+            LBsharedDatabase.Text = string.IsNullOrEmpty(_sharedDatabase) ? "Shared settings database" : _sharedDatabase;
+        }
+
+        #endregion
+
+        #region status
+
+        public delegate void setStatusDelegate(string myMessage, bool final);
+
+        /// <summary>
+        /// Shows progress in the status strip, as AddSql does; final clears it.
+        /// </summary>
+        public void setStatus(String myMessage, Boolean final)
+        {
+            if (ToolStripProgressBar1.Maximum != 100)
+            {
+                ToolStripProgressBar1.Minimum = 0;
+                ToolStripProgressBar1.Maximum = 100;
+                ToolStripProgressBar1.Step = 10;
+            }
+            if (!final)
+            {
+                if (ToolStripProgressBar1.Value == ToolStripProgressBar1.Maximum)
+                {
+                    ToolStripProgressBar1.Value = 0;
+                }
+                toolStripStatusLabel1.Text = myMessage;
+                ToolStripProgressBar1.PerformStep();
+            }
+            else
+            {
+                toolStripStatusLabel1.Text = "";
+                ToolStripProgressBar1.Value = 0;
+            }
+            Application.DoEvents();
         }
 
         #endregion

@@ -64,12 +64,12 @@ namespace RalroRo
                         // Value throws if doesFirstRowContainTitles has no value, so Excel
                         // connections must set it.
                         resultTable = excelInterop.copy_excelDatatolocalwithStatusOLEDB(dataConnectionsRec,
-                            " ", dataConnectionsRec.doesFirstRowContainTitles.Value, numberOfRecords);
+                            " ", dataConnectionsRec.doesFirstRowContainTitles.Value, numberOfRecords, null);
                         break;
                 }
                 case "F":
                     {
-                        resultTable = flatFiles.return_ff_data(dataConnectionsRec, numberOfRecords);
+                        resultTable = flatFiles.return_ff_data(dataConnectionsRec, numberOfRecords, null);
                         break;
                     }
                 case "S":

@@ -385,7 +385,7 @@ namespace RalroRo
 
             // Headers are always read as non-titles here.
             IAsyncResult ar = excelWorkbook.BeginInvoke(excelFilename, false, null, null);
-            Data.waitForFinish(ref ar, "Retrieving workbooks....", setStatus);
+            Data.waitForFinish(ref ar, "Retrieving workbooks....", setStatus, null);
 
             workbooks = excelWorkbook.EndInvoke(ar);
             ar.AsyncWaitHandle.Close();
@@ -610,7 +610,7 @@ namespace RalroRo
                             int numberOfRows = Convert.ToInt32(oCmd.ExecuteScalar());
 
                             if (backgroundworker != null)
-                                Data.setBackgroundReporting(backgroundworker, 'T', numberOfRows);
+                                Data.setBackgroundReporting(backgroundworker, 'T', numberOfRows, "");
                         }
 
                         if (connectionRec.tableViewSql == "S")
