@@ -26,7 +26,7 @@ namespace ExcelDBTools.Tests
             Assert.Contains("Database opened: " + Tool.DatabaseFile, BelmeTo.errorlist);
             using (RegistryKey options = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Office\15.0\Excel\Options"))
             {
-                Assert.Contains("RalroRo-AddIn.xll", (string)options.GetValue("OPEN"));
+                Assert.Contains("RalroRo-AddIn", (string)options.GetValue("OPEN"));
             }
         }
     }

@@ -39,3 +39,26 @@ namespace ExcelDBTools.Tests
         }
     }
 }
+
+namespace ExcelDBTools.Tests
+{
+    static class Ui
+    {
+        /// <summary>Answers the next modal dialog the tool opens, as a user would.</summary>
+        public static void AnswerNextDialog(System.Action<System.Windows.Forms.Form> answer)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                var dialog = System.Linq.Enumerable.LastOrDefault(System.Linq.Enumerable.Cast<System.Windows.Forms.Form>(System.Windows.Forms.Application.OpenForms), f => f.Modal);
+                if (dialog != null) { timer.Stop(); answer(dialog); }
+            };
+            timer.Start();
+        }
+
+        public static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).GetValue(owner);
+        }
+    }
+}

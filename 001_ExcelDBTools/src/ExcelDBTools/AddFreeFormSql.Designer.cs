@@ -62,6 +62,7 @@ namespace ExcelDBTools
             this.BTtestSql.Size = new System.Drawing.Size(309, 28);
             this.BTtestSql.TabIndex = 2;
             this.BTtestSql.Text = "Save And Test SQL";
+            this.BTtestSql.Click += new System.EventHandler(this.BTtestSql_Click);
             this.BTtestSql.UseVisualStyleBackColor = true;
             // 
             // groupBox1

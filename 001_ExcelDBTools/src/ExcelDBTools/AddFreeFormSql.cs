@@ -92,7 +92,7 @@ namespace ExcelDBTools
                 CMBparamTypes.DisplayMember = "paramTypeDescription";
                 CMBparamTypes.DataPropertyName = "paramType";
                 
-                sqlDetailBindingSource.DataSource = _db.sqlDtl.Where(p => p.SqlId == _sqlid).OrderBy(p => p.SqlDtlId);
+                sqlDetailBindingSource.DataSource = _db.sqlDtl.Where(p => p.SqlId == _sqlid).OrderBy(p => p.SqlDtlId).ToList();
                 DGVparameters.DataSource = sqlDetailBindingSource;
 
                 
@@ -103,6 +103,19 @@ namespace ExcelDBTools
             }
        }
 
+
+        /// <summary>
+        /// Stores the typed SQL in the function and runs it with its test values, as the query
+        /// builder's test does.
+        /// </summary>
+        private void BTtestSql_Click(object sender, EventArgs e)
+        {
+            DGVparameters.EndEdit();
+            _sqlHdr.sqlCode = TBmultilineSql.Text;
+            _sqlHdr.manualOverride = true;
+            _db.SaveChanges();
+            new AddSql(null, _sqlid, _db, 0).testSavedSql();
+        }
 
         private string generateDefaultSql(int numberOfParameters)
         {

@@ -1963,6 +1963,18 @@ p.realTableName == _tablesSelected[i].schemaAndTableName))
             return sql;
         }
 
+        /// <summary>
+        /// Runs the function's stored SQL with its test values and shows the data, as the test
+        /// button does; used by the free-form editor.
+        /// </summary>
+        internal void testSavedSql()
+        {
+            _sqlHdr = _db.sqlHdr.SingleOrDefault(p => p.SqlId == _sqlId);
+            _selectedConnection = _db.dataConnections.SingleOrDefault(p => p.connectionId == _sqlHdr.connectionId);
+            runFinalSql(false);
+            showData();
+        }
+
         private void TSBshowSql_Click(object sender, EventArgs e)
         {
             runFinalSql(true);

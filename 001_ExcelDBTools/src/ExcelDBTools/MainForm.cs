@@ -632,7 +632,8 @@ public partial class MainForm : Form
         /// </summary>
         private void DGVconnections_RowStateChanged(object sender, DataGridViewRowStateChangedEventArgs e)
         {
-            if (e.StateChanged == DataGridViewElementStates.Displayed)
+            // Mono reports the row's whole state in StateChanged, .NET the one flag that changed.
+            if ((e.StateChanged & DataGridViewElementStates.Displayed) != 0)
             {
                 if (e.Row != null && e.Row.Index > -1 && e.Row.Cells["systemGenerated"].Value != null)
                 {
@@ -651,7 +652,7 @@ public partial class MainForm : Form
             // Acts only when the row's state is exactly Displayed, Selected and Visible. Any extra
             // state flag, such as Frozen, makes the comparison fail, and the selection is then
             // ignored.
-            if (e.StateChanged == DataGridViewElementStates.Selected && e.Row.Selected && e.Row.State == (DataGridViewElementStates.Displayed | DataGridViewElementStates.Selected | DataGridViewElementStates.Visible))
+            if ((e.StateChanged & DataGridViewElementStates.Selected) != 0 && e.Row.Selected && e.Row.State == (DataGridViewElementStates.Displayed | DataGridViewElementStates.Selected | DataGridViewElementStates.Visible))
             {
                 GBconnectionproperties.Visible = false;
                 // The row index is used directly as a position in the binding list, which assumes
@@ -696,6 +697,7 @@ public partial class MainForm : Form
             TBconnectionproperties.TabPages.Add(page);
             GBconnectionproperties.Text = _selectedConnection.description;
             GBconnectionproperties.Visible = true;
+            fillConnectionList();
         }
 
         /// <summary>
@@ -737,6 +739,211 @@ public partial class MainForm : Form
         private void DGVexcelMacroRefresh()
         {
             ExcelMacrosBindingSource.DataSource = _db.sqlHdr.ToList();
+        }
+
+        #endregion
+
+        #region joins
+
+        /// <summary>
+        /// A row added with the navigator joins the settings database, so Save stores it.
+        /// </summary>
+        private void DataConnectionsBindingSource_AddingNew(object sender, System.ComponentModel.AddingNewEventArgs e)
+        {
+            e.NewObject = _db.dataConnections.Add(new dataConnections { userid = _thisUserId, dateAdded = DateTime.Now, systemGenerated = false });
+        }
+
+        /// <summary>
+        /// A new function starts with the defaults the editors read.
+        /// </summary>
+        private void ExcelMacrosBindingSource_AddingNew(object sender, System.ComponentModel.AddingNewEventArgs e)
+        {
+            e.NewObject = _db.sqlHdr.Add(new sqlHdr { manualOverride = false, multipleResultAllowed = false, systemGenerated = false, numberOfParameters = 0, numberOfConstantParameters = 0, totalNumberOfParameters = 0 });
+        }
+
+        /// <summary>
+        /// The function's buttons open it in the query builder (Action1) or the free-form editor
+        /// (action2); both grids reload when the editor closes.
+        /// </summary>
+        private void DGVexcelMacros_CellContentClick(object sender, DataGridViewCellEventArgs e)
+        {
+            string column = e.RowIndex < 0 ? "" : DGVexcelMacros.Columns[e.ColumnIndex].Name;
+            if (column != "Action1" && column != "action2")
+            {
+                return;
+            }
+            try
+            {
+                Validate();
+                _selectedSqlHdr = (sqlHdr)ExcelMacrosBindingSource.List[e.RowIndex];
+                _db.SaveChanges();
+                Form editor;
+                if (column == "Action1")
+                {
+                    openedConnectionsSchemas schema = _openedConnectionSchemas.FirstOrDefault(p => p.connectionId == _selectedSqlHdr.connectionId);
+                    if (schema == null)
+                    {
+                        dataConnections connection = _db.dataConnections.Single(p => p.connectionId == _selectedSqlHdr.connectionId);
+                        connection.tableViewSql = "T";
+                        schema = new openedConnectionsSchemas { connectionId = connection.connectionId, schemaTables = (DataTable)Data.getSchema(connection) };
+                        _openedConnectionSchemas.Add(schema);
+                    }
+                    _addSql = new AddSql(schema, _selectedSqlHdr.SqlId, _db, _PGdisplaywarningcloseExcel);
+                    editor = _addSql;
+                }
+                else
+                {
+                    editor = new AddFreeFormSql(_selectedSqlHdr.SqlId, _db);
+                }
+                editor.FormClosed += (s, a) => { connectionsGridReset(); CMBtypeReset(); DGVexcelMacroRefresh(); };
+                editor.Show();
+            }
+            catch (Exception ex)
+            {
+                BelmeTo.error_handler(ex.Message, ex, new StackTrace(true), TMErrorTimer);
+            }
+        }
+
+        private void BTexcelfilename_Click(object sender, EventArgs e)
+        {
+            if (_selectedConnection != null && OFDexcel.ShowDialog() == DialogResult.OK)
+            {
+                _selectedConnection.fileName = OFDexcel.FileName;
+                DataConnectionsBindingSource.ResetCurrentItem();
+                setSelectedRow();
+            }
+        }
+
+        /// <summary>
+        /// Fills the selected connection's list: SQL Server databases, ODBC DSNs or worksheets.
+        /// </summary>
+        private void fillConnectionList()
+        {
+            switch (_selectedConnection.connectionType)
+            {
+                case "S":
+                    DataTable names = databases.getDatabaseNamesBackground(_selectedConnection, new setStatusDelegate(setStatus));
+                    CMBconnectionSqlserverdatabasename.Items.Clear();
+                    if (names != null)
+                    {
+                        CMBconnectionSqlserverdatabasename.Items.AddRange(names.Rows.Cast<DataRow>().Select(r => r[0]).ToArray());
+                    }
+                    break;
+                case "O":
+                    CMBdsn.Items.Clear();
+                    CMBdsn.Items.AddRange(databases.GetUserSystemDSN().ToArray());
+                    break;
+                case "E":
+                    List<string> worksheets = new List<string>();
+                    if (!string.IsNullOrEmpty(_selectedConnection.fileName))
+                    {
+                        excelInterop.returnExcelWorkbooksBackground(_selectedConnection.fileName, ref worksheets, new setStatusDelegate(setStatus));
+                    }
+                    CMBworkbook.Items.Clear();
+                    CMBworkbook.Items.AddRange((worksheets ?? new List<string>()).ToArray());
+                    break;
+            }
+            setStatus("", true);
+        }
+
+        /// <summary>
+        /// Shows new messages in the message center and flashes the notice while they are unread.
+        /// </summary>
+        private void TMErrorTimer_Tick(object sender, EventArgs e)
+        {
+            if (LBOXerrors.Items.Count != BelmeTo.errorlist.Count)
+            {
+                showMessages();
+                LBerrorFlash.Text = "New messages - see the Message Center";
+                LBerrorFlash.Tag = "unread";
+            }
+            LBerrorFlash.Visible = LBerrorFlash.Tag != null && TabControlMain.SelectedTab != TABmessageCenter && !LBerrorFlash.Visible;
+        }
+
+        private void showMessages()
+        {
+            LBOXerrors.Items.Clear();
+            LBOXerrors.Items.AddRange(BelmeTo.errorlist.ToArray());
+        }
+
+        private void TABmessageCenter_Enter(object sender, EventArgs e)
+        {
+            showMessages();
+            LBerrorFlash.Tag = null;
+            LBerrorFlash.Visible = false;
+        }
+
+        private void BTclearErrors_Click(object sender, EventArgs e)
+        {
+            BelmeTo.clear_errors(TMErrorTimer);
+            TABmessageCenter_Enter(sender, e);
+        }
+
+        private void BTcopyerrorstoclipboard_Click(object sender, EventArgs e)
+        {
+            Clipboard.SetText(string.Join(Environment.NewLine, BelmeTo.errorlist));
+        }
+
+        private void BTupload_Click(object sender, EventArgs e)
+        {
+            upload_registration();
+        }
+
+        /// <summary>
+        /// The chosen Office bitness is stored and its add-in file registered with Excel.
+        /// </summary>
+        private void RBbitness_CheckedChanged(object sender, EventArgs e)
+        {
+            if (_initialize || !((RadioButton)sender).Checked)
+            {
+                return;
+            }
+            _32bitOffice = RB32bit.Checked;
+            registry.write_registry_value("", "_seltevan7", _32bitOffice.ToString(), false);
+            write_excel_plugin(false);
+        }
+
+        private void BTresetDatabase_Click(object sender, EventArgs e)
+        {
+            _db = util.getSettingsDatabaseConnection(true, true, _sharedDatabase, false);
+            _openedConnectionSchemas.Clear();
+            connectionsGridReset();
+            CMBtypeReset();
+            DGVexcelMacroRefresh();
+        }
+
+        private void BTremovePlugin_Click(object sender, EventArgs e)
+        {
+            write_excel_plugin(true);
+        }
+
+        /// <summary>
+        /// Points the tool and the add-in at a shared settings database (used from the next
+        /// start); a folder gets a copy of the current database.
+        /// </summary>
+        private void BTchangeDatabaseLocation_Click(object sender, EventArgs e)
+        {
+            if (OFDsharedDatabase.ShowDialog() == DialogResult.OK)
+            {
+                _sharedDatabase = OFDsharedDatabase.FileName;
+                registry.write_registry_value("", "_seltevan5", _sharedDatabase, true);
+                setSharedDatabaseButtons();
+            }
+        }
+
+        private void BTselectsharedfolder_Click(object sender, EventArgs e)
+        {
+            if (folderBrowserDialog1.ShowDialog() == DialogResult.OK)
+            {
+                string shared = Path.Combine(folderBrowserDialog1.SelectedPath, "DraleTra.sdf");
+                if (!File.Exists(shared))
+                {
+                    File.Copy(util._connectionString.Substring("Data Source=".Length).TrimEnd(';'), shared);
+                }
+                _sharedDatabase = shared;
+                registry.write_registry_value("", "_seltevan5", _sharedDatabase, true);
+                setSharedDatabaseButtons();
+            }
         }
 
         #endregion

@@ -764,9 +764,9 @@ namespace RalroRo
             OperatingSystem osInfo = Environment.OSVersion;
             List<string> databaseList = new List<string>();
 
-            // The 64-bit handle overloads are tried only on Windows versions above 6.1. If they
-            // list nothing, the 32-bit int overloads below are tried as a fallback.
-            if ((osInfo.Platform == PlatformID.Win32NT) && ((System.Environment.OSVersion.Version.Major >= 6) && (System.Environment.OSVersion.Version.Minor > 1)))
+            // A 64-bit process takes the 64-bit handle overloads. If they list nothing, the
+            // 32-bit int overloads below are tried as a fallback.
+            if (Environment.Is64BitProcess)
             {
                 try
                 {

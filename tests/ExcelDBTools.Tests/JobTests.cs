@@ -1,0 +1,199 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using RalroRo;
+using Xunit;
+
+namespace ExcelDBTools.Tests
+{
+    /// <summary>
+    /// The desktop jobs through the main window's own controls and handlers, on the run's
+    /// PostgreSQL data source (ODBC DSN "exceldbtools").
+    /// </summary>
+    public class JobTests
+    {
+        static dataConnections addConnection(string description, string dsn)
+        {
+            MainForm form = Tool.Form;
+            show("tabPage1");
+            Tool.Get<ToolStripButton>("bindingNavigatorAddNewItem").PerformClick();
+            var connections = Tool.Get<BindingSource>("DataConnectionsBindingSource").List;
+            var connection = (dataConnections)connections[connections.Count - 1];
+            connection.connectionType = "O";
+            connection.description = description;
+            connection.dsn = dsn;
+            Tool.Get<ToolStripButton>("saveToolStripButton").PerformClick();
+            return connection;
+        }
+
+        static void show(string page)
+        {
+            Tool.Get<TabControl>("TabControlMain").SelectedTab = Tool.Get<TabPage>(page);
+            Application.DoEvents();
+        }
+
+        static void select(dataConnections connection)
+        {
+            show("tabPage1");
+            Tool.Call("connectionsGridReset");
+            var source = Tool.Get<BindingSource>("DataConnectionsBindingSource");
+            var grid = Tool.Get<DataGridView>("DGVconnections");
+            int row = source.List.Cast<dataConnections>().ToList().FindIndex(c => c.connectionId == connection.connectionId);
+            grid.ClearSelection();
+            grid.CurrentCell = grid.Rows[row].Cells["TBconnectionDescription"];
+            grid.Rows[row].Selected = true;
+            Application.DoEvents();
+        }
+
+        static sqlHdr addFunction(string name, int connectionId)
+        {
+            show("tabPage2");
+            Tool.Get<ToolStripButton>("toolStripButton1").PerformClick();
+            var functions = Tool.Get<BindingSource>("ExcelMacrosBindingSource").List;
+            var function = (sqlHdr)functions[functions.Count - 1];
+            function.functionName = name;
+            function.functionDescr = name;
+            function.connectionId = connectionId;
+            Tool.Get<ToolStripButton>("toolStripButton7").PerformClick();
+            return function;
+        }
+
+        static Form openEditor(sqlHdr function, string button)
+        {
+            Tool.Call("DGVexcelMacroRefresh");
+            var grid = Tool.Get<DataGridView>("DGVexcelMacros");
+            int row = Tool.Get<BindingSource>("ExcelMacrosBindingSource").List.Cast<sqlHdr>().ToList().FindIndex(h => h.SqlId == function.SqlId);
+            Tool.Call("DGVexcelMacros_CellContentClick", grid, new DataGridViewCellEventArgs(grid.Columns[button].Index, row));
+            Application.DoEvents();
+            return Application.OpenForms.Cast<Form>().Last();
+        }
+
+        [Fact]
+        public void ConnectionIsAddedSavedAndShowsItsDsnList()
+        {
+            var connection = addConnection("pg connection", "exceldbtools");
+            using (var db = new DraleTraEntities("Data Source=" + Tool.DatabaseFile + ";"))
+            {
+                var stored = db.dataConnections.Single(c => c.connectionId == connection.connectionId);
+                Assert.Equal("all", stored.userid);
+                Assert.False(stored.systemGenerated.Value);
+            }
+            select(connection);
+            Assert.True(Tool.Get<GroupBox>("GBconnectionproperties").Visible);
+            Assert.Contains(Tool.Get<TabPage>("TBPodbc"), Tool.Get<TabControl>("TBconnectionproperties").TabPages.Cast<TabPage>());
+            Assert.Contains("exceldbtools", Tool.Get<ComboBox>("CMBdsn").Items.Cast<string>());
+        }
+
+        [Fact]
+        public void TestButtonReportsSuccessAndFailure()
+        {
+            select(addConnection("tested", "exceldbtools"));
+            Tool.Get<Button>("BTtestOdbcConnection").PerformClick();
+            Assert.Equal("Connection was successful!", Tool.Get<ToolStripStatusLabel>("toolStripStatusLabel1").Text);
+            select(addConnection("broken", "nosuchdsn"));
+            Tool.Get<Button>("BTtestOdbcConnection").PerformClick();
+            Assert.StartsWith("Connection failed", Tool.Get<ToolStripStatusLabel>("toolStripStatusLabel1").Text);
+            Assert.Contains(BelmeTo.errorlist, m => m.StartsWith("Connection broken failed"));
+        }
+
+        [Fact]
+        public void FunctionIsAddedAndOpensInTheQueryBuilderWithTheConnectionsTables()
+        {
+            var connection = addConnection("builder source", "exceldbtools");
+            var function = addFunction("BUILT", connection.connectionId);
+            Assert.False(function.manualOverride.Value);
+            var builder = (AddSql)openEditor(function, "Action1");
+            var tables = Ui.Field<TreeView>(builder, "TVtablesAndViews");
+            Assert.Contains(tables.Nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(n.Nodes.Cast<TreeNode>())), n => n.Text.Contains("products"));
+            builder.Close();
+        }
+
+        [Fact]
+        public void FreeFormFunctionGetsItsTemplateAndItsSqlIsSavedAndTested()
+        {
+            var connection = addConnection("free source", "exceldbtools");
+            var function = addFunction("FREEFORM", connection.connectionId);
+            Ui.AnswerNextDialog(dialog =>
+            {
+                dialog.Controls.OfType<TextBox>().Single().Text = "2";
+                dialog.AcceptButton.PerformClick();
+            });
+            var editor = (AddFreeFormSql)openEditor(function, "action2");
+            var sql = Ui.Field<TextBox>(editor, "TBmultilineSql");
+            Assert.Equal("SELECT <resultValue> FROM <tableName1> WHERE  <field1> = ?1 AND <field2> = ?2", sql.Text);
+            var parameters = (IList<sqlDtl>)Ui.Field<BindingSource>(editor, "sqlDetailBindingSource").DataSource;
+            Assert.Equal(2, parameters.Count);
+            parameters[0].testValue = "north";
+            parameters[1].dataType = "numeric";
+            parameters[1].testValue = "2";
+            sql.Text = "SELECT name FROM products WHERE region = ?1 AND price > ?2";
+            Ui.Field<Button>(editor, "BTtestSql").PerformClick();
+            var shown = Application.OpenForms.OfType<ShowTable>().Last();
+            Assert.Equal("Cherry", ((DataTable)shown.DGVdata.DataSource).Rows[0][0]);
+            shown.Close();
+            editor.Close();
+            using (var db = new DraleTraEntities("Data Source=" + Tool.DatabaseFile + ";"))
+            {
+                Assert.Equal(sql.Text, db.sqlHdr.Single(h => h.SqlId == function.SqlId).sqlCode);
+            }
+        }
+
+        [Fact]
+        public void MessageCenterListsFlashesClearsAndCopies()
+        {
+            BelmeTo.error_handler("message center check");
+            show("tabPage1");
+            var flashes = new List<bool>();
+            for (int tick = 0; tick < 2; tick++)
+            {
+                Tool.Call("TMErrorTimer_Tick", null, EventArgs.Empty);
+                flashes.Add(Tool.Get<Label>("LBerrorFlash").Visible);
+            }
+            Assert.Contains("message center check", Tool.Get<ListBox>("LBOXerrors").Items.Cast<string>());
+            Assert.Equal(new[] { true, false }, flashes.OrderByDescending(f => f));
+            show("TABmessageCenter");
+            Tool.Get<Button>("BTcopyerrorstoclipboard").PerformClick();
+            Assert.Contains("message center check", Clipboard.GetText());
+            Tool.Get<Button>("BTclearErrors").PerformClick();
+            Assert.Empty(Tool.Get<ListBox>("LBOXerrors").Items);
+            Assert.Empty(BelmeTo.errorlist);
+        }
+
+        [Fact]
+        public void ActivatingIsRefusedAndTheProductStaysATrial()
+        {
+            show("tabPage4");
+            Tool.Get<Button>("BTregistrationProcess").PerformClick();
+            Assert.Equal(0, Tool.Get<int>("_PGregistrationid"));
+            Assert.Contains("server", Tool.Get<ToolStripStatusLabel>("toolStripStatusLabel1").Text);
+            Assert.Equal("0", registry.read_registry_value("", "_seltevan1", "0", false));
+        }
+
+        [Fact]
+        public void AdvancedBitnessRemoveAndResetChangeTheRegistryAndDatabase()
+        {
+            show("TABadvanced");
+            Tool.Get<RadioButton>("RB64bit").Checked = true;
+            Assert.Equal("False", registry.read_registry_value("", "_seltevan7", "", false));
+            using (RegistryKey options = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Office\15.0\Excel\Options"))
+            {
+                Assert.Contains("RalroRo-AddIn64.xll", (string)options.GetValue("OPEN"));
+            }
+            Tool.Get<Button>("BTremovePlugin").PerformClick();
+            using (RegistryKey options = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Office\15.0\Excel\Options"))
+            {
+                Assert.Null(options.GetValue("OPEN"));
+            }
+            Tool.Get<RadioButton>("RB32bit").Checked = true;
+            addConnection("before reset", "exceldbtools");
+            show("TABadvanced");
+            Tool.Get<Button>("BTresetDatabase").PerformClick();
+            Assert.Empty(Tool.Get<BindingSource>("DataConnectionsBindingSource").List);
+            Assert.False(Tool.Get<Button>("BTchangeDatabaseLocation").Visible);
+        }
+    }
+}
