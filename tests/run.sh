@@ -10,10 +10,19 @@ export HOME="$RUN/home" MONO_IOMAP=all
 mkdir -p "$HOME"
 source examples/datasource/postgres.sh "$RUN/pg" 54331
 trap pg_stop EXIT
-status=0
+passed=0; failed=0
 for dll in tests/*/bin/Debug/net48/*.Tests.dll; do
-  # The runner sits beside the tests, so the tool finds CleanDB.sdf in its start-up folder.
-  cp "$(dirname "$RUNNER")"/* "$(dirname "$dll")"/
-  (cd "$(dirname "$dll")" && xvfb-run -a mono xunit.console.exe "$(basename "$dll")" -noshadow -parallel none) || status=1
+  # The runner sits beside the tests, with their config, so the tool finds CleanDB.sdf in its
+  # start-up folder. Mono's WinForms and WCF can throw while the process shuts down, after the
+  # results are written, so the results file decides, not the exit code.
+  dir=$(dirname "$dll")
+  cp "$(dirname "$RUNNER")"/* "$dir"/ && cp "$dll.config" "$dir/xunit.console.exe.config"
+  rm -f "$dir/results.xml"
+  (cd "$dir" && xvfb-run -a mono xunit.console.exe "$(basename "$dll")" -noshadow -noappdomain -parallel none -xml results.xml) || true
+  counts=$(grep -o '<assembly [^>]*' "$dir/results.xml" 2>/dev/null | head -n 1)
+  p=$(echo "$counts" | grep -o ' passed="[0-9]*"' | grep -o '[0-9]*'); p=${p:-0}
+  t=$(echo "$counts" | grep -o ' total="[0-9]*"' | grep -o '[0-9]*'); t=${t:-1}
+  passed=$((passed + p)); failed=$((failed + t - p))
 done
-exit $status
+echo "$passed passed, $failed failed"
+[ "$failed" -eq 0 ]

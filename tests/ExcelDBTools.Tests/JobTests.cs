@@ -14,6 +14,7 @@ namespace ExcelDBTools.Tests
     /// The desktop jobs through the main window's own controls and handlers, on the run's
     /// PostgreSQL data source (ODBC DSN "exceldbtools").
     /// </summary>
+    [Collection("tool")]
     public class JobTests
     {
         static dataConnections addConnection(string description, string dsn)
@@ -62,7 +63,7 @@ namespace ExcelDBTools.Tests
             return function;
         }
 
-        static Form openEditor(sqlHdr function, string button)
+        internal static Form openEditor(sqlHdr function, string button)
         {
             Tool.Call("DGVexcelMacroRefresh");
             var grid = Tool.Get<DataGridView>("DGVexcelMacros");

@@ -10,6 +10,7 @@ using Xunit;
 
 namespace ExcelDBTools.Tests
 {
+    [Collection("tool")]
     public class StartTests
     {
         [Fact]
@@ -22,8 +23,8 @@ namespace ExcelDBTools.Tests
             Assert.Equal(expiry, Convert.ToDateTime(registry.read_registry_value("", "_seltevan3", "", false)).ToShortDateString());
             Assert.Equal("1", Tool.Get<Label>("LBdbdescription").Text);
             Assert.Contains(Application.OpenForms.Cast<Form>(), f => f is GettingStarted);
-            Assert.Contains(BelmeTo.errorlist, m => m.StartsWith("Internet connection could not be verified."));
-            Assert.Contains("Database opened: " + Tool.DatabaseFile, BelmeTo.errorlist);
+            Assert.Contains(Tool.StartMessages, m => m.StartsWith("Internet connection could not be verified."));
+            Assert.Contains("Database opened: " + Tool.DatabaseFile, Tool.StartMessages);
             using (RegistryKey options = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Office\15.0\Excel\Options"))
             {
                 Assert.Contains("RalroRo-AddIn", (string)options.GetValue("OPEN"));

@@ -14,6 +14,9 @@ namespace ExcelDBTools.Tests
         public static readonly string DatabaseFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Seltevan,LLC", "DraleTra.sdf");
         static MainForm form;
 
+        /// <summary>The message center as it stood when the start had finished.</summary>
+        public static System.Collections.Generic.List<string> StartMessages;
+
         public static MainForm Form
         {
             get
@@ -23,6 +26,7 @@ namespace ExcelDBTools.Tests
                     form = new MainForm();
                     form.Show();
                     Application.DoEvents();
+                    StartMessages = new System.Collections.Generic.List<string>(RalroRo.BelmeTo.errorlist);
                 }
                 return form;
             }
@@ -59,6 +63,28 @@ namespace ExcelDBTools.Tests
         public static T Field<T>(object owner, string name)
         {
             return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).GetValue(owner);
+        }
+    }
+}
+
+namespace ExcelDBTools.Tests
+{
+    /// <summary>All the tests share the one started tool; its windows are disposed at the end.</summary>
+    [Xunit.CollectionDefinition("tool")]
+    public class ToolCollection : Xunit.ICollectionFixture<ToolFixture> { }
+
+    public class ToolFixture : System.IDisposable
+    {
+        public void Dispose()
+        {
+            foreach (var form in System.Linq.Enumerable.ToList(System.Linq.Enumerable.Cast<System.Windows.Forms.Form>(System.Windows.Forms.Application.OpenForms)))
+            {
+                form.Dispose();
+            }
+            // Windows closed during the run leave tool strip items to the finalizer, which needs
+            // the display that is still open here.
+            System.GC.Collect();
+            System.GC.WaitForPendingFinalizers();
         }
     }
 }
