@@ -9,7 +9,10 @@ RUN=$(mktemp -d /tmp/exceldbtools-tests.XXXXXX) && chmod 755 "$RUN"
 export HOME="$RUN/home" MONO_IOMAP=all
 mkdir -p "$HOME"
 source examples/datasource/postgres.sh "$RUN/pg" 54331
-trap pg_stop EXIT
+# The SQL Server stand-in on 127.0.0.1:1433, in front of the same PostgreSQL.
+mono stubs/TdsServer/bin/Debug/net48/TdsServer.exe --port 1433 --postgres "Host=127.0.0.1;Port=54331;Username=postgres;Database=exceldb" > "$RUN/tds.log" 2>&1 &
+TDS=$!
+trap 'kill $TDS; pg_stop' EXIT
 passed=0; failed=0
 for dll in tests/*/bin/Debug/net48/*.Tests.dll; do
   # The runner sits beside the tests, with their config, so the tool finds CleanDB.sdf in its

@@ -198,3 +198,55 @@ namespace ExcelDBTools.Tests
         }
     }
 }
+
+namespace ExcelDBTools.Tests
+{
+    /// <summary>
+    /// SQL Server connections, on the SQL Server stand-in (stubs/TdsServer) that tests/run.sh
+    /// starts on 127.0.0.1:1433 in front of the run's PostgreSQL.
+    /// </summary>
+    [Collection("tool")]
+    public class SqlServerTests
+    {
+        static dataConnections sqlServer(string database)
+        {
+            return new dataConnections { connectionType = "S", userid = "all", server = "127.0.0.1", sqlServerUserId = "postgres", password = "x", dbname = database, timeout = 15, description = "stand-in" };
+        }
+
+        [Fact]
+        public void SelectedSqlServerConnectionListsTheServersDatabases()
+        {
+            MainForm form = Tool.Form;
+            var db = Tool.Get<DraleTraEntities>("_db");
+            var connection = db.dataConnections.Add(sqlServer(null));
+            db.SaveChanges();
+            typeof(MainForm).GetField("_selectedConnection", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(form, connection);
+            Tool.Call("setSelectedRow");
+            Assert.Contains("exceldb", Tool.Get<ComboBox>("CMBconnectionSqlserverdatabasename").Items.Cast<object>().Select(o => o.ToString()));
+        }
+
+        [Fact]
+        public void SchemaListsTablesAndColumnsWithTheirKeys()
+        {
+            var connection = sqlServer("exceldb");
+            connection.tableViewSql = "T";
+            Assert.Contains(((DataTable)Data.getSchema(connection)).Rows.Cast<DataRow>(), r => (string)r["TABLE_NAME"] == "products");
+            connection.tableViewSql = "C";
+            connection.tableName = "public.products";
+            var columns = (DataTable)Data.getSchema(connection);
+            Assert.Equal(new[] { "code", "name", "price", "region" }, columns.Rows.Cast<DataRow>().Select(r => (string)r["COLUMN_NAME"]).OrderBy(c => c));
+            Assert.True((bool)columns.Rows.Cast<DataRow>().Single(r => (string)r["COLUMN_NAME"] == "code")["IsKey"]);
+        }
+
+        [Fact]
+        public void DataIsReadWithARowLimit()
+        {
+            var connection = sqlServer("exceldb");
+            connection.tableViewSql = "T";
+            connection.tableName = "public.products";
+            DataTable data = Data.getData(connection, 2, false);
+            Assert.Equal(2, data.Rows.Count);
+            Assert.Equal(4, data.Columns.Count);
+        }
+    }
+}

@@ -19,7 +19,8 @@ namespace ExcelDBTools.Tests
         {
             MainForm form = Tool.Form;
             var db = Tool.Get<DraleTraEntities>("_db");
-            var connection = db.dataConnections.Add(new dataConnections { connectionType = "O", userid = "all", dsn = "exceldbtools", description = "rules" });
+            // On the SQL Server stand-in, where the builder also loads the tables' columns.
+            var connection = db.dataConnections.Add(new dataConnections { connectionType = "S", userid = "all", server = "127.0.0.1", sqlServerUserId = "postgres", password = "x", dbname = "exceldb", timeout = 15, description = "rules" });
             db.SaveChanges();
             var function = db.sqlHdr.Add(new sqlHdr { functionName = "RULES", connectionId = connection.connectionId, manualOverride = false, multipleResultAllowed = false, systemGenerated = false, sqlCode = "SELECT p.name FROM public.products p WHERE p.region = ?1 AND p.code = ?2" });
             db.SaveChanges();
@@ -32,7 +33,7 @@ namespace ExcelDBTools.Tests
             Assert.Equal("public.products.name", string.Join("|", builder._fieldsSelected.Select(f => f.realTableName + "." + f.justFieldName)));
             Assert.Equal("region?1|code?2", string.Join("|", builder._filtersSelected.Select(f => f.justFieldName + "?" + f.sqlDtlId)));
             Assert.Equal("SELECT  public.products.name  FROM public.products WHERE  public.products.region = ?1 AND  public.products.code = ?2", builder.TBmultilineSql.Text);
-            Assert.Equal("1:region:X|2:code:X", string.Join("|", db.sqlDtl.Where(d => d.SqlId == function.SqlId).OrderBy(d => d.SqlDtlId).ToList().Select(d => d.SqlDtlId + ":" + d.paramName + ":" + d.processedFlag)));
+            Assert.Equal("1:region:X:|2:code:X:character varying", string.Join("|", db.sqlDtl.Where(d => d.SqlId == function.SqlId).OrderBy(d => d.SqlDtlId).ToList().Select(d => d.SqlDtlId + ":" + d.paramName + ":" + d.processedFlag + ":" + d.sqlDBDataType)));
 
             db.sqlDtl.Single(d => d.SqlId == function.SqlId && d.SqlDtlId == 2).testValue = "C3";
             Ui.Field<ToolStripButton>(builder, "TSBtestSql").PerformClick();

@@ -38,6 +38,10 @@ namespace RalroRo.Tests
                 addFunction(db, pg.connectionId, "CHEAPCOUNT", "select count(*) from products where region = ?1 and price < ?2", true, "text:E", "numeric:C:3");
                 addFunction(db, pg.connectionId, "BADCOLUMN", "select nosuch from products where code = ?1", false, "text:E");
                 addFunction(db, pg.connectionId, "ELEVEN", "select 1", false, Enumerable.Repeat("text:E", 11).ToArray());
+                var sqlServer = db.dataConnections.Add(new dataConnections { connectionType = "S", userid = "all", server = "127.0.0.1", sqlServerUserId = "postgres", password = "x", dbname = "exceldb", timeout = 15 });
+                db.SaveChanges();
+                addFunction(db, sqlServer.connectionId, "SSPRICE", "select [price] from public.products where code = ?1", false, "text:E");
+                addFunction(db, sqlServer.connectionId, "SSBAD", "select [nosuch] from public.products where code = ?1", false, "text:E");
             }
             registry.write_registry_value("", "_seltevan3", DateTime.Now.AddDays(14).ToString(), true);
             new global::RalroRo.RalroRo().AutoOpen();
@@ -91,6 +95,14 @@ namespace RalroRo.Tests
         public void AFailingQueryGivesErrorAndTheReasonReachesTheMessageCenter()
         {
             Assert.Equal("ERROR", calculate("BADCOLUMN", "A1"));
+            Assert.Contains(BelmeTo.errorlist, m => m.Contains("column \"nosuch\" does not exist"));
+        }
+
+        [Fact]
+        public void SqlServerFunctionIsCalculatedThroughTheStandInAndItsErrorsReachTheMessageCenter()
+        {
+            Assert.Equal("4.00", calculate("SSPRICE", "C3"));
+            Assert.Equal("ERROR", calculate("SSBAD", "C3"));
             Assert.Contains(BelmeTo.errorlist, m => m.Contains("column \"nosuch\" does not exist"));
         }
 
