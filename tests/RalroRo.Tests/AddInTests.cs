@@ -18,7 +18,8 @@ namespace RalroRo.Tests
     /// <summary>
     /// The add-in as Excel runs it: a settings database made from CleanDB in this run's HOME,
     /// an ODBC connection to the run's PostgreSQL (DSN "exceldbtools", see tests/run.sh) and
-    /// the trial that the desktop tool grants.
+    /// the trial that the desktop tool granted at its first start (ExcelDBTools.Tests run first
+    /// in the same HOME).
     /// </summary>
     public class AddInTests
     {
@@ -43,7 +44,6 @@ namespace RalroRo.Tests
                 addFunction(db, sqlServer.connectionId, "SSPRICE", "select [price] from public.products where code = ?1", false, "text:E");
                 addFunction(db, sqlServer.connectionId, "SSBAD", "select [nosuch] from public.products where code = ?1", false, "text:E");
             }
-            registry.write_registry_value("", "_seltevan3", DateTime.Now.AddDays(14).ToString(), true);
             new global::RalroRo.RalroRo().AutoOpen();
         }
 
@@ -141,6 +141,7 @@ namespace RalroRo.Tests
         [Fact]
         public void AnExpiredTrialGivesProductExpired()
         {
+            string granted = registry.read_registry_value("", "_seltevan3", "", true);
             registry.write_registry_value("", "_seltevan3", DateTime.Now.AddDays(-1).ToString(), true);
             try
             {
@@ -149,7 +150,7 @@ namespace RalroRo.Tests
             }
             finally
             {
-                registry.write_registry_value("", "_seltevan3", DateTime.Now.AddDays(14).ToString(), true);
+                registry.write_registry_value("", "_seltevan3", granted, true);
                 new global::RalroRo.RalroRo().set_version();
             }
         }
