@@ -49,7 +49,6 @@ namespace TdsServer
     class Session
     {
         const byte SqlBatch = 1, Rpc = 3, Attention = 6, TransactionManager = 14, Login7 = 16, PreLogin = 18, Reply = 4;
-        static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
         readonly TcpClient client;
         readonly NetworkStream stream;
         readonly NpgsqlConnectionStringBuilder postgres;
@@ -76,7 +75,10 @@ namespace TdsServer
                     {
                         case PreLogin: Send(PreLoginReply()); break;
                         case Login7: Send(Login(message)); break;
-                        case SqlBatch: Send(Execute(Encoding.Unicode.GetString(message, SkipHeaders(message), message.Length - SkipHeaders(message)), new List<NpgsqlParameter>(), false)); break;
+                        case SqlBatch:
+                            int headers = SkipHeaders(message);
+                            Send(Execute(Encoding.Unicode.GetString(message, headers, message.Length - headers), new List<NpgsqlParameter>(), false));
+                            break;
                         case Rpc: Send(Procedure(message)); break;
                         case TransactionManager: Send(Transaction(message)); break;
                         case Attention: var done = new Tokens(); done.Done(0x0020, 0, 0xFD); Send(done.ToArray()); break;
@@ -196,7 +198,7 @@ namespace TdsServer
                 return reply.ToArray();
             }
             reply.EnvChange(1, Tokens.BVarChar(connection.Database), Tokens.BVarChar("master"));
-            reply.EnvChange(7, new byte[] { 5 }.Concat(Collation).ToArray(), new byte[] { 0 });
+            reply.EnvChange(7, new byte[] { 5 }.Concat(Tokens.Collation).ToArray(), new byte[] { 0 });
             reply.EnvChange(4, Tokens.BVarChar("4096"), Tokens.BVarChar("4096"));
             var ack = new MemoryStream();
             ack.WriteByte(1);
@@ -408,6 +410,7 @@ namespace TdsServer
     /// <summary>A reply's token stream.</summary>
     class Tokens
     {
+        public static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
         readonly MemoryStream tokens = new MemoryStream();
         long lastDone = -1;
         public int RowCount;
@@ -475,7 +478,7 @@ namespace TdsServer
                 kinds[i] = type == typeof(short) || type == typeof(int) ? 'i' : type == typeof(long) ? 'l' : type == typeof(bool) ? 'b' : 's';
                 meta.Write(new byte[] { 0, 0, 0, 0, 0x09, 0x00 }, 0, 6);
                 byte[] typeInfo = kinds[i] == 'i' ? new byte[] { 0x26, 4 } : kinds[i] == 'l' ? new byte[] { 0x26, 8 } : kinds[i] == 'b' ? new byte[] { 0x68, 1 }
-                    : new byte[] { 0xE7, 0x40, 0x1F }.Concat(new byte[] { 0x09, 0x04, 0xD0, 0x00, 0x34 }).ToArray();
+                    : new byte[] { 0xE7, 0x40, 0x1F }.Concat(Collation).ToArray();
                 meta.Write(typeInfo, 0, typeInfo.Length);
                 byte[] name = BVarChar(reader.GetName(i));
                 meta.Write(name, 0, name.Length);

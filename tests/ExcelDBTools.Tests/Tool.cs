@@ -34,7 +34,7 @@ namespace ExcelDBTools.Tests
 
         public static T Get<T>(string name)
         {
-            return (T)typeof(MainForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(Form);
+            return Ui.Field<T>(Form, name);
         }
 
         public static object Call(string name, params object[] args)

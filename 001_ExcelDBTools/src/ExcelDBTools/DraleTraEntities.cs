@@ -13,12 +13,8 @@ namespace ExcelDBTools
         /// own and dispose the ObjectContext.
         /// </summary>
         public DraleTraEntities(string connectionString)
-            : base(new System.Data.Entity.Core.Objects.ObjectContext(@"metadata=res://*/DraleTra.csdl|
-                                   res://*/DraleTra.ssdl|
-                                   res://*/DraleTra.msl;
-                          provider=System.Data.SqlServerCe.4.0;"), true)
+            : this(connectionString, true)
         {
-            base.Database.Connection.ConnectionString = connectionString;
         }
 
         /// <summary>
