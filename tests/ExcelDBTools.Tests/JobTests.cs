@@ -17,18 +17,23 @@ namespace ExcelDBTools.Tests
     [Collection("tool")]
     public class JobTests
     {
+        /// <summary>
+        /// An ODBC connection made as a user makes it: type and description in the grid, the DSN
+        /// on the page that the row's Properties button shows.
+        /// </summary>
         static dataConnections addConnection(string description, string dsn)
         {
             MainForm form = Tool.Form;
             show("tabPage1");
+            var grid = Tool.Get<DataGridView>("DGVconnections");
             Tool.Get<ToolStripButton>("bindingNavigatorAddNewItem").PerformClick();
-            var connections = Tool.Get<BindingSource>("DataConnectionsBindingSource").List;
-            var connection = (dataConnections)connections[connections.Count - 1];
-            connection.connectionType = "O";
-            connection.description = description;
-            connection.dsn = dsn;
+            int row = grid.Rows.Count - 1;
+            Ui.Pick(grid, row, "CMBconnectionType", "ODBC (DSN)");
+            Ui.Type(grid, row, "TBconnectionDescription", description);
+            Ui.Click(grid, row, "BTconnectionType");
+            Tool.Get<ComboBox>("CMBdsn").Text = dsn;
             Tool.Get<ToolStripButton>("saveToolStripButton").PerformClick();
-            return connection;
+            return (dataConnections)Tool.Get<BindingSource>("DataConnectionsBindingSource").List[row];
         }
 
         static void show(string page)
@@ -50,17 +55,23 @@ namespace ExcelDBTools.Tests
             Application.DoEvents();
         }
 
-        static sqlHdr addFunction(string name, int connectionId)
+        /// <summary>
+        /// A function made in the grid: name, the connection picked by its description, and the
+        /// description still being typed when Save is clicked.
+        /// </summary>
+        static sqlHdr addFunction(string name, dataConnections connection)
         {
             show("tabPage2");
+            var grid = Tool.Get<DataGridView>("DGVexcelMacros");
             Tool.Get<ToolStripButton>("toolStripButton1").PerformClick();
-            var functions = Tool.Get<BindingSource>("ExcelMacrosBindingSource").List;
-            var function = (sqlHdr)functions[functions.Count - 1];
-            function.functionName = name;
-            function.functionDescr = name;
-            function.connectionId = connectionId;
+            int row = grid.Rows.Count - 1;
+            Ui.Type(grid, row, "TBfunctionName", name);
+            Ui.Pick(grid, row, "CMBconnectionDescription", connection.description);
+            grid.CurrentCell = grid.Rows[row].Cells["functionDescrDataGridViewTextBoxColumn"];
+            grid.BeginEdit(true);
+            grid.EditingControl.Text = name;
             Tool.Get<ToolStripButton>("toolStripButton7").PerformClick();
-            return function;
+            return (sqlHdr)Tool.Get<BindingSource>("ExcelMacrosBindingSource").List[row];
         }
 
         internal static Form openEditor(sqlHdr function, string button)
@@ -80,6 +91,7 @@ namespace ExcelDBTools.Tests
             using (var db = new DraleTraEntities("Data Source=" + Tool.DatabaseFile + ";"))
             {
                 var stored = db.dataConnections.Single(c => c.connectionId == connection.connectionId);
+                Assert.Equal(new[] { "O", "pg connection", "exceldbtools" }, new[] { stored.connectionType, stored.description, stored.dsn });
                 Assert.Equal("all", stored.userid);
                 Assert.False(stored.systemGenerated.Value);
             }
@@ -95,7 +107,9 @@ namespace ExcelDBTools.Tests
             select(addConnection("tested", "exceldbtools"));
             Tool.Get<Button>("BTtestOdbcConnection").PerformClick();
             Assert.Equal("Connection was successful!", Tool.Get<ToolStripStatusLabel>("toolStripStatusLabel1").Text);
-            select(addConnection("broken", "nosuchdsn"));
+            var broken = addConnection("broken", "nosuchdsn");
+            Assert.Equal("nosuchdsn", broken.dsn);
+            select(broken);
             Tool.Get<Button>("BTtestOdbcConnection").PerformClick();
             Assert.StartsWith("Connection failed", Tool.Get<ToolStripStatusLabel>("toolStripStatusLabel1").Text);
             Assert.Contains(BelmeTo.errorlist, m => m.StartsWith("Connection broken failed"));
@@ -105,7 +119,9 @@ namespace ExcelDBTools.Tests
         public void FunctionIsAddedAndOpensInTheQueryBuilderWithTheConnectionsTables()
         {
             var connection = addConnection("builder source", "exceldbtools");
-            var function = addFunction("BUILT", connection.connectionId);
+            var function = addFunction("BUILT", connection);
+            Assert.Equal(connection.connectionId, function.connectionId);
+            Assert.Equal("BUILT", function.functionDescr);
             Assert.False(function.manualOverride.Value);
             var builder = (AddSql)openEditor(function, "Action1");
             var tables = Ui.Field<TreeView>(builder, "TVtablesAndViews");
@@ -117,7 +133,7 @@ namespace ExcelDBTools.Tests
         public void FreeFormFunctionGetsItsTemplateAndItsSqlIsSavedAndTested()
         {
             var connection = addConnection("free source", "exceldbtools");
-            var function = addFunction("FREEFORM", connection.connectionId);
+            var function = addFunction("FREEFORM", connection);
             Ui.AnswerNextDialog(dialog =>
             {
                 dialog.Controls.OfType<TextBox>().Single().Text = "2";
@@ -126,11 +142,12 @@ namespace ExcelDBTools.Tests
             var editor = (AddFreeFormSql)openEditor(function, "action2");
             var sql = Ui.Field<TextBox>(editor, "TBmultilineSql");
             Assert.Equal("SELECT <resultValue> FROM <tableName1> WHERE  <field1> = ?1 AND <field2> = ?2", sql.Text);
-            var parameters = (IList<sqlDtl>)Ui.Field<BindingSource>(editor, "sqlDetailBindingSource").DataSource;
-            Assert.Equal(2, parameters.Count);
-            parameters[0].testValue = "north";
-            parameters[1].dataType = "numeric";
-            parameters[1].testValue = "2";
+            var parameters = Ui.Field<DataGridView>(editor, "DGVparameters");
+            Assert.Equal(2, parameters.Rows.Count);
+            Ui.Type(parameters, 0, "testValueDataGridViewTextBoxColumn", "north");
+            Ui.Pick(parameters, 1, "CMBdataType", "numeric");
+            Ui.Pick(parameters, 1, "CMBparamTypes", "Constant");
+            Ui.Type(parameters, 1, "valueDataGridViewTextBoxColumn", "2");
             sql.Text = "SELECT name FROM products WHERE region = ?1 AND price > ?2";
             Ui.Field<Button>(editor, "BTtestSql").PerformClick();
             var shown = Application.OpenForms.OfType<ShowTable>().Last();
@@ -139,8 +156,56 @@ namespace ExcelDBTools.Tests
             editor.Close();
             using (var db = new DraleTraEntities("Data Source=" + Tool.DatabaseFile + ";"))
             {
-                Assert.Equal(sql.Text, db.sqlHdr.Single(h => h.SqlId == function.SqlId).sqlCode);
+                var stored = db.sqlHdr.Single(h => h.SqlId == function.SqlId);
+                Assert.Equal(sql.Text, stored.sqlCode);
+                // One argument from Excel and one constant: the add-in registers it with one argument.
+                Assert.Equal(new short?[] { 1, 1, 2 }, new[] { stored.numberOfParameters, stored.numberOfConstantParameters, stored.totalNumberOfParameters });
+                Assert.Equal("C", db.sqlDtl.Single(d => d.SqlId == function.SqlId && d.SqlDtlId == 2).paramType);
             }
+        }
+
+        [Fact]
+        public void FreeFormTestWithoutAConnectionIsReportedInTheMessageCenter()
+        {
+            show("tabPage2");
+            var grid = Tool.Get<DataGridView>("DGVexcelMacros");
+            Tool.Get<ToolStripButton>("toolStripButton1").PerformClick();
+            Ui.Type(grid, grid.Rows.Count - 1, "TBfunctionName", "NOCONNECTION");
+            Tool.Get<ToolStripButton>("toolStripButton7").PerformClick();
+            var function = (sqlHdr)Tool.Get<BindingSource>("ExcelMacrosBindingSource").List[grid.Rows.Count - 1];
+            Ui.AnswerNextDialog(dialog =>
+            {
+                dialog.Controls.OfType<TextBox>().Single().Text = "1";
+                dialog.AcceptButton.PerformClick();
+            });
+            var editor = (AddFreeFormSql)openEditor(function, "action2");
+            BelmeTo.clear_errors(null);
+            Ui.Field<Button>(editor, "BTtestSql").PerformClick();
+            editor.Close();
+            Assert.Contains(BelmeTo.errorlist, m => m.Contains(typeof(NullReferenceException).Name));
+        }
+
+        [Fact]
+        public void TabbingOutOfANewRowAndReloadingPastItKeepTheGridsWorking()
+        {
+            show("tabPage1");
+            var connections = Tool.Get<DataGridView>("DGVconnections");
+            Tool.Get<ToolStripButton>("bindingNavigatorAddNewItem").PerformClick();
+            connections.CurrentCell = connections.Rows[connections.Rows.Count - 1].Cells["TBconnectionDescription"];
+            connections.BeginEdit(true);
+            connections.EditingControl.Text = "tabbed";
+            typeof(DataGridView).GetMethod("ProcessDialogKey", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(connections, new object[] { Keys.Tab });
+            Assert.Equal("dispSystemGenerated", connections.CurrentCell.OwningColumn.Name);
+
+            // A new function that is not saved is current when its grid is reloaded from the
+            // database, where it is one row short.
+            addFunction("KEPT", addConnection("reloaded", "exceldbtools"));
+            var functions = Tool.Get<DataGridView>("DGVexcelMacros");
+            Tool.Get<ToolStripButton>("toolStripButton1").PerformClick();
+            functions.CurrentCell = functions.Rows[functions.Rows.Count - 1].Cells["TBfunctionName"];
+            show("tabPage1");
+            show("tabPage2");
+            Assert.Equal(Tool.Get<BindingSource>("ExcelMacrosBindingSource").Count, functions.Rows.Count);
         }
 
         [Fact]

@@ -64,6 +64,40 @@ namespace ExcelDBTools.Tests
         {
             return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).GetValue(owner);
         }
+
+        /// <summary>Picks the item shown as shown in a combo cell, through the cell's editing control.</summary>
+        public static void Pick(DataGridView grid, int row, string column, string shown)
+        {
+            edit(grid, row, column, control => ((ComboBox)control).SelectedIndex = ((ComboBox)control).FindStringExact(shown));
+        }
+
+        /// <summary>Types text into a cell, through the cell's editing control.</summary>
+        public static void Type(DataGridView grid, int row, string column, string text)
+        {
+            edit(grid, row, column, control => control.Text = text);
+        }
+
+        static void edit(DataGridView grid, int row, string column, System.Action<Control> change)
+        {
+            grid.CurrentCell = grid.Rows[row].Cells[column];
+            grid.BeginEdit(true);
+            change(grid.EditingControl);
+            grid.NotifyCurrentCellDirty(true);
+            grid.EndEdit();
+            Application.DoEvents();
+        }
+
+        /// <summary>A left click on a cell, as the mouse gives it to the grid.</summary>
+        public static void Click(DataGridView grid, int row, string column)
+        {
+            var cell = grid.GetCellDisplayRectangle(grid.Columns[column].Index, row, false);
+            var at = new MouseEventArgs(MouseButtons.Left, 1, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0);
+            foreach (string handler in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
+            {
+                typeof(DataGridView).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { at });
+            }
+            Application.DoEvents();
+        }
     }
 }
 

@@ -106,15 +106,22 @@ namespace ExcelDBTools
 
         /// <summary>
         /// Stores the typed SQL in the function and runs it with its test values, as the query
-        /// builder's test does.
+        /// builder's test does; a failure, such as no connection chosen, goes to the message center.
         /// </summary>
         private void BTtestSql_Click(object sender, EventArgs e)
         {
-            DGVparameters.EndEdit();
-            _sqlHdr.sqlCode = TBmultilineSql.Text;
-            _sqlHdr.manualOverride = true;
-            _db.SaveChanges();
-            new AddSql(null, _sqlid, _db, 0).testSavedSql();
+            try
+            {
+                DGVparameters.EndEdit();
+                _sqlHdr.sqlCode = TBmultilineSql.Text;
+                _sqlHdr.manualOverride = true;
+                _db.SaveChanges();
+                new AddSql(null, _sqlid, _db, 0).testSavedSql();
+            }
+            catch (Exception ex)
+            {
+                RalroRo.BelmeTo.error_handler(ex.Message, ex, new StackTrace(true), null);
+            }
         }
 
         private string generateDefaultSql(int numberOfParameters)

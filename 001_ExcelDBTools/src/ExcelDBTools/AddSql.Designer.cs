@@ -69,8 +69,8 @@ namespace ExcelDBTools
             this.sqlIdDataGridViewTextBoxColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.sqlDtlIdDataGridViewTextBoxColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.paramDescrDataGridViewTextBoxColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
-            this.CMBdataType = new System.Windows.Forms.DataGridViewComboBoxColumn();
-            this.CMBparamTypes = new System.Windows.Forms.DataGridViewComboBoxColumn();
+            this.CMBdataType = new System.Windows.Forms.DataGridViewComboBoxColumn { CellTemplate = new ComboBoxValueCell() };
+            this.CMBparamTypes = new System.Windows.Forms.DataGridViewComboBoxColumn { CellTemplate = new ComboBoxValueCell() };
             this.valueDataGridViewTextBoxColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.paramNameDataGridViewTextBoxColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.testValueDataGridViewTextBoxColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();

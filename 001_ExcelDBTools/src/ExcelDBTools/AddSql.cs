@@ -1964,12 +1964,14 @@ p.realTableName == _tablesSelected[i].schemaAndTableName))
         }
 
         /// <summary>
-        /// Runs the function's stored SQL with its test values and shows the data, as the test
-        /// button does; used by the free-form editor.
+        /// Counts the function's arguments and constants, as the query builder keeps them, then
+        /// runs its stored SQL with its test values and shows the data, as the test button does;
+        /// used by the free-form editor.
         /// </summary>
         internal void testSavedSql()
         {
             _sqlHdr = _db.sqlHdr.SingleOrDefault(p => p.SqlId == _sqlId);
+            resetNumberOfParameters();
             _selectedConnection = _db.dataConnections.SingleOrDefault(p => p.connectionId == _sqlHdr.connectionId);
             runFinalSql(false);
             showData();

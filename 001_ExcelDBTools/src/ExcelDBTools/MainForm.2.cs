@@ -29,7 +29,10 @@ namespace ExcelDBTools
             try
             {
                 // Validate runs pending control validation before SaveChanges persists the edits.
+                // Mono's Validate does nothing, so the grids end their edits themselves.
                 Validate();
+                DGVconnections.EndEdit();
+                DGVexcelMacros.EndEdit();
                 _db.SaveChanges();
                 DGVconnections.Refresh();
                 GBconnectionproperties.Visible = false;

@@ -46,7 +46,7 @@ namespace ExcelDBTools
             this.DGVconnections = new System.Windows.Forms.DataGridView();
             this.connectionID = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.BTconnectionType = new System.Windows.Forms.DataGridViewButtonColumn();
-            this.CMBconnectionType = new System.Windows.Forms.DataGridViewComboBoxColumn();
+            this.CMBconnectionType = new System.Windows.Forms.DataGridViewComboBoxColumn { CellTemplate = new ComboBoxValueCell() };
             this.TBconnectionDescription = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.dispSystemGenerated = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.systemGenerated = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -104,8 +104,8 @@ namespace ExcelDBTools
             this.TBsqlid = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.TBfunctionName = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.functionDescrDataGridViewTextBoxColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
-            this.CMBconnectionDescription = new System.Windows.Forms.DataGridViewComboBoxColumn();
-            this.CMBexcelMacroTypes = new System.Windows.Forms.DataGridViewComboBoxColumn();
+            this.CMBconnectionDescription = new System.Windows.Forms.DataGridViewComboBoxColumn { CellTemplate = new ComboBoxValueCell() };
+            this.CMBexcelMacroTypes = new System.Windows.Forms.DataGridViewComboBoxColumn { CellTemplate = new ComboBoxValueCell() };
             this.numberOfParametersDataGridViewTextBoxColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.multipleResultAllowed = new System.Windows.Forms.DataGridViewCheckBoxColumn();
             this.Action1 = new System.Windows.Forms.DataGridViewButtonColumn();
@@ -212,7 +212,7 @@ namespace ExcelDBTools
             this.TABadvanced.Name = "TABadvanced";
             this.TABadvanced.UseVisualStyleBackColor = true;
             this.TabControlMain.Controls.Add(this.TABadvanced);
-            this.tabPage1.Enter += new System.EventHandler(this.tabPage1_Enter);
+            this.TabControlMain.Selected += new System.Windows.Forms.TabControlEventHandler(this.TabControlMain_Selected);
             this.connectionsBindingNavigator.Dock = System.Windows.Forms.DockStyle.Top;
             this.connectionsBindingNavigator.Name = "connectionsBindingNavigator";
             this.connectionsBindingNavigator.AddNewItem = this.bindingNavigatorAddNewItem;
@@ -224,7 +224,6 @@ namespace ExcelDBTools
             this.connectionsBindingNavigator.PositionItem = this.bindingNavigatorPositionItem;
             this.connectionsBindingNavigator.BindingSource = this.DataConnectionsBindingSource;
             this.connectionsBindingNavigator.Enter += new System.EventHandler(this.connectionsBindingNavigator_Enter);
-            this.tabPage1.Controls.Add(this.connectionsBindingNavigator);
             this.bindingNavigatorMoveFirstItem.Name = "bindingNavigatorMoveFirstItem";
             this.bindingNavigatorMoveFirstItem.Text = "First";
             this.bindingNavigatorMovePreviousItem.Name = "bindingNavigatorMovePreviousItem";
@@ -258,6 +257,7 @@ namespace ExcelDBTools
             this.DGVconnections.DataSource = this.DataConnectionsBindingSource;
             this.DGVconnections.RowStateChanged += new System.Windows.Forms.DataGridViewRowStateChangedEventHandler(this.DGVconnections_RowStateChanged);
             this.DGVconnections.CellValidated += new System.Windows.Forms.DataGridViewCellEventHandler(this.DGVconnectionsCellValidated);
+            this.DGVconnections.CellContentClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.DGVconnections_CellContentClick);
             this.tabPage1.Controls.Add(this.DGVconnections);
             this.tabPage1.Controls.Add(this.GBconnectionproperties);
             this.tabPage1.Controls.Add(this.connectionsBindingNavigator);
@@ -307,7 +307,7 @@ namespace ExcelDBTools
             this.TBconnectionsServer.Location = new System.Drawing.Point(155, 20);
             this.TBconnectionsServer.Size = new System.Drawing.Size(220, 24);
             this.TBconnectionsServer.Name = "TBconnectionsServer";
-            this.TBconnectionsServer.DataBindings.Add(new System.Windows.Forms.Binding("Text", this.DataConnectionsBindingSource, "server", true));
+            this.TBconnectionsServer.DataBindings.Add(new System.Windows.Forms.Binding("Text", this.DataConnectionsBindingSource, "server", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
             this.TBPsqlServer.Controls.Add(this.TBconnectionsServer);
             this.label1.Text = "Database";
             this.label1.Location = new System.Drawing.Point(10, 53);
@@ -317,7 +317,8 @@ namespace ExcelDBTools
             this.CMBconnectionSqlserverdatabasename.Location = new System.Drawing.Point(155, 50);
             this.CMBconnectionSqlserverdatabasename.Size = new System.Drawing.Size(220, 24);
             this.CMBconnectionSqlserverdatabasename.Name = "CMBconnectionSqlserverdatabasename";
-            this.CMBconnectionSqlserverdatabasename.DataBindings.Add(new System.Windows.Forms.Binding("Text", this.DataConnectionsBindingSource, "dbname", true));
+            this.CMBconnectionSqlserverdatabasename.DataBindings.Add(new System.Windows.Forms.Binding("Text", this.DataConnectionsBindingSource, "dbname", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+            this.CMBconnectionSqlserverdatabasename.SelectedIndexChanged += new System.EventHandler(this.connectionPropertyPicked);
             this.TBPsqlServer.Controls.Add(this.CMBconnectionSqlserverdatabasename);
             this.label4.Text = "Timeout (seconds)";
             this.label4.Location = new System.Drawing.Point(10, 83);
@@ -327,14 +328,15 @@ namespace ExcelDBTools
             this.CMBsqlServertimeout.Location = new System.Drawing.Point(155, 80);
             this.CMBsqlServertimeout.Size = new System.Drawing.Size(220, 24);
             this.CMBsqlServertimeout.Name = "CMBsqlServertimeout";
-            this.CMBsqlServertimeout.DataBindings.Add(new System.Windows.Forms.Binding("Text", this.DataConnectionsBindingSource, "timeout", true));
+            this.CMBsqlServertimeout.DataBindings.Add(new System.Windows.Forms.Binding("Text", this.DataConnectionsBindingSource, "timeout", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+            this.CMBsqlServertimeout.SelectedIndexChanged += new System.EventHandler(this.connectionPropertyPicked);
             this.CMBsqlServertimeout.Items.AddRange(new object[] { "15", "30", "60", "120" });
             this.TBPsqlServer.Controls.Add(this.CMBsqlServertimeout);
             this.CBsqlserverintegrated.Text = "Integrated security";
             this.CBsqlserverintegrated.Location = new System.Drawing.Point(10, 110);
             this.CBsqlserverintegrated.Size = new System.Drawing.Size(220, 24);
             this.CBsqlserverintegrated.Name = "CBsqlserverintegrated";
-            this.CBsqlserverintegrated.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.DataConnectionsBindingSource, "sqlServerIntegrated", true));
+            this.CBsqlserverintegrated.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.DataConnectionsBindingSource, "sqlServerIntegrated", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
             this.TBPsqlServer.Controls.Add(this.CBsqlserverintegrated);
             this.GBsqlserverauthentication.Text = "Authentication";
             this.GBsqlserverauthentication.Location = new System.Drawing.Point(10, 140);
@@ -349,7 +351,7 @@ namespace ExcelDBTools
             this.TBconnectionsSqlServeruserName.Location = new System.Drawing.Point(135, 20);
             this.TBconnectionsSqlServeruserName.Size = new System.Drawing.Size(200, 24);
             this.TBconnectionsSqlServeruserName.Name = "TBconnectionsSqlServeruserName";
-            this.TBconnectionsSqlServeruserName.DataBindings.Add(new System.Windows.Forms.Binding("Text", this.DataConnectionsBindingSource, "sqlServerUserId", true));
+            this.TBconnectionsSqlServeruserName.DataBindings.Add(new System.Windows.Forms.Binding("Text", this.DataConnectionsBindingSource, "sqlServerUserId", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
             this.GBsqlserverauthentication.Controls.Add(this.TBconnectionsSqlServeruserName);
             this.LBsqlserverpassword.Text = "Password";
             this.LBsqlserverpassword.Location = new System.Drawing.Point(10, 53);
@@ -359,7 +361,7 @@ namespace ExcelDBTools
             this.TBconnectionsSqlServerpassword.Location = new System.Drawing.Point(135, 50);
             this.TBconnectionsSqlServerpassword.Size = new System.Drawing.Size(200, 24);
             this.TBconnectionsSqlServerpassword.Name = "TBconnectionsSqlServerpassword";
-            this.TBconnectionsSqlServerpassword.DataBindings.Add(new System.Windows.Forms.Binding("Text", this.DataConnectionsBindingSource, "password", true));
+            this.TBconnectionsSqlServerpassword.DataBindings.Add(new System.Windows.Forms.Binding("Text", this.DataConnectionsBindingSource, "password", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
             this.TBconnectionsSqlServerpassword.PasswordChar = '*';
             this.GBsqlserverauthentication.Controls.Add(this.TBconnectionsSqlServerpassword);
             this.BTconnectionsTestConnection.Text = "Test connection";
@@ -380,7 +382,8 @@ namespace ExcelDBTools
             this.CMBdsn.Location = new System.Drawing.Point(155, 20);
             this.CMBdsn.Size = new System.Drawing.Size(220, 24);
             this.CMBdsn.Name = "CMBdsn";
-            this.CMBdsn.DataBindings.Add(new System.Windows.Forms.Binding("Text", this.DataConnectionsBindingSource, "dsn", true));
+            this.CMBdsn.DataBindings.Add(new System.Windows.Forms.Binding("Text", this.DataConnectionsBindingSource, "dsn", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+            this.CMBdsn.SelectedIndexChanged += new System.EventHandler(this.connectionPropertyPicked);
             this.TBPodbc.Controls.Add(this.CMBdsn);
             this.groupBox2.Text = "Credentials";
             this.groupBox2.Location = new System.Drawing.Point(10, 50);
@@ -395,7 +398,7 @@ namespace ExcelDBTools
             this.TBODBCusername.Location = new System.Drawing.Point(135, 20);
             this.TBODBCusername.Size = new System.Drawing.Size(200, 24);
             this.TBODBCusername.Name = "TBODBCusername";
-            this.TBODBCusername.DataBindings.Add(new System.Windows.Forms.Binding("Text", this.DataConnectionsBindingSource, "sqlServerUserId", true));
+            this.TBODBCusername.DataBindings.Add(new System.Windows.Forms.Binding("Text", this.DataConnectionsBindingSource, "sqlServerUserId", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
             this.groupBox2.Controls.Add(this.TBODBCusername);
             this.label3.Text = "Password";
             this.label3.Location = new System.Drawing.Point(10, 53);
@@ -405,7 +408,7 @@ namespace ExcelDBTools
             this.TBODBCpassword.Location = new System.Drawing.Point(135, 50);
             this.TBODBCpassword.Size = new System.Drawing.Size(200, 24);
             this.TBODBCpassword.Name = "TBODBCpassword";
-            this.TBODBCpassword.DataBindings.Add(new System.Windows.Forms.Binding("Text", this.DataConnectionsBindingSource, "password", true));
+            this.TBODBCpassword.DataBindings.Add(new System.Windows.Forms.Binding("Text", this.DataConnectionsBindingSource, "password", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
             this.TBODBCpassword.PasswordChar = '*';
             this.groupBox2.Controls.Add(this.TBODBCpassword);
             this.BTtestOdbcConnection.Text = "Test connection";
@@ -450,13 +453,14 @@ namespace ExcelDBTools
             this.CMBworkbook.Location = new System.Drawing.Point(155, 80);
             this.CMBworkbook.Size = new System.Drawing.Size(220, 24);
             this.CMBworkbook.Name = "CMBworkbook";
-            this.CMBworkbook.DataBindings.Add(new System.Windows.Forms.Binding("Text", this.DataConnectionsBindingSource, "worksheet", true));
+            this.CMBworkbook.DataBindings.Add(new System.Windows.Forms.Binding("Text", this.DataConnectionsBindingSource, "worksheet", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+            this.CMBworkbook.SelectedIndexChanged += new System.EventHandler(this.connectionPropertyPicked);
             this.GBexcelparamters.Controls.Add(this.CMBworkbook);
             this.CBfirstExcelRowContainsColumnNames.Text = "First row holds column names";
             this.CBfirstExcelRowContainsColumnNames.Location = new System.Drawing.Point(10, 110);
             this.CBfirstExcelRowContainsColumnNames.Size = new System.Drawing.Size(220, 24);
             this.CBfirstExcelRowContainsColumnNames.Name = "CBfirstExcelRowContainsColumnNames";
-            this.CBfirstExcelRowContainsColumnNames.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.DataConnectionsBindingSource, "doesFirstRowContainTitles", true));
+            this.CBfirstExcelRowContainsColumnNames.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.DataConnectionsBindingSource, "doesFirstRowContainTitles", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
             this.GBexcelparamters.Controls.Add(this.CBfirstExcelRowContainsColumnNames);
             this.BTtestExcelConnection.Text = "Test connection";
             this.BTtestExcelConnection.Location = new System.Drawing.Point(10, 140);

@@ -488,6 +488,7 @@ public partial class MainForm : Form
             // A failure while preloading the type list or the functions grid is sent to the
             // message center, so the form still opens with those grids empty.
             try {
+                connectionsGridReset();
                 CMBtypeReset();
                 DGVexcelMacroRefresh();
             } catch (Exception error) {
@@ -592,7 +593,10 @@ public partial class MainForm : Form
                 CMBconnectionType.DisplayMember = "connectionTypeDescription";
                 CMBconnectionType.DataPropertyName = "connectionType";
                 // ToList takes a snapshot. Rows added in the database afterwards do not appear
-                // until this method runs again, for example when tabPage1 is entered.
+                // until this method runs again, for example when tabPage1 is entered. The position
+                // goes back to the first row first: Mono's grid moves to the old position before
+                // the binding source fits it to a shorter list.
+                DataConnectionsBindingSource.Position = 0;
                 DataConnectionsBindingSource.DataSource = _db.dataConnections.Where(p => p.userid == _thisUserId && p.connectionId > 0).ToList();
 
                 connectionsBindingNavigator.BindingSource = DataConnectionsBindingSource;
@@ -659,6 +663,18 @@ public partial class MainForm : Form
                 // the grid is not sorted or filtered apart from the list.
                 _selectedConnection = (dataConnections)DataConnectionsBindingSource.List[e.Row.Index];
                 setSelectedRow();
+            }
+        }
+
+        /// <summary>
+        /// The row's Properties button selects its row, which shows the connection's properties.
+        /// </summary>
+        private void DGVconnections_CellContentClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.RowIndex > -1 && DGVconnections.Columns[e.ColumnIndex] == BTconnectionType)
+            {
+                DGVconnections.ClearSelection();
+                DGVconnections.Rows[e.RowIndex].Selected = true;
             }
         }
 
@@ -738,7 +754,27 @@ public partial class MainForm : Form
 
         private void DGVexcelMacroRefresh()
         {
+            ExcelMacrosBindingSource.Position = 0;
             ExcelMacrosBindingSource.DataSource = _db.sqlHdr.ToList();
+        }
+
+        /// <summary>
+        /// A tab is entered when it is selected; entering the Functions tab offers the connections
+        /// added since, as entering the Connections tab reloads that grid. The pages' own Enter does
+        /// not serve: Mono raises it also while a grid takes down its editing control, and the
+        /// reload then pulled the rows from under the grid's edit.
+        /// </summary>
+        private void TabControlMain_Selected(object sender, TabControlEventArgs e)
+        {
+            if (e.TabPage == tabPage1)
+            {
+                tabPage1_Enter(sender, e);
+            }
+            else if (e.TabPage == tabPage2)
+            {
+                CMBtypeReset();
+                DGVexcelMacroRefresh();
+            }
         }
 
         #endregion
@@ -844,6 +880,19 @@ public partial class MainForm : Form
                     break;
             }
             setStatus("", true);
+        }
+
+        /// <summary>
+        /// An item picked from a property list is written to the connection. The bindings write on
+        /// TextChanged, which Mono's combo box leaves out when an item it showed before is picked again.
+        /// </summary>
+        private void connectionPropertyPicked(object sender, EventArgs e)
+        {
+            ComboBox list = (ComboBox)sender;
+            if (list.SelectedIndex > -1)
+            {
+                list.DataBindings["Text"].WriteValue();
+            }
         }
 
         /// <summary>
