@@ -56,8 +56,8 @@ namespace ExcelDBTools.Tests
         }
 
         /// <summary>
-        /// A function made in the grid: name, the connection picked by its description, and the
-        /// description still being typed when Save is clicked.
+        /// A function made in the grid: name, the connection picked by its description (none when
+        /// null), and the description still being typed when Save is clicked.
         /// </summary>
         static sqlHdr addFunction(string name, dataConnections connection)
         {
@@ -66,7 +66,10 @@ namespace ExcelDBTools.Tests
             Tool.Get<ToolStripButton>("toolStripButton1").PerformClick();
             int row = grid.Rows.Count - 1;
             Ui.Type(grid, row, "TBfunctionName", name);
-            Ui.Pick(grid, row, "CMBconnectionDescription", connection.description);
+            if (connection != null)
+            {
+                Ui.Pick(grid, row, "CMBconnectionDescription", connection.description);
+            }
             grid.CurrentCell = grid.Rows[row].Cells["functionDescrDataGridViewTextBoxColumn"];
             grid.BeginEdit(true);
             grid.EditingControl.Text = name;
@@ -167,12 +170,7 @@ namespace ExcelDBTools.Tests
         [Fact]
         public void FreeFormTestWithoutAConnectionIsReportedInTheMessageCenter()
         {
-            show("tabPage2");
-            var grid = Tool.Get<DataGridView>("DGVexcelMacros");
-            Tool.Get<ToolStripButton>("toolStripButton1").PerformClick();
-            Ui.Type(grid, grid.Rows.Count - 1, "TBfunctionName", "NOCONNECTION");
-            Tool.Get<ToolStripButton>("toolStripButton7").PerformClick();
-            var function = (sqlHdr)Tool.Get<BindingSource>("ExcelMacrosBindingSource").List[grid.Rows.Count - 1];
+            var function = addFunction("NOCONNECTION", null);
             Ui.AnswerNextDialog(dialog =>
             {
                 dialog.Controls.OfType<TextBox>().Single().Text = "1";
