@@ -34,7 +34,7 @@ namespace RalroRo
             {
                 if (thisException.InnerException != null)
                 {
-                    errorlist.Add(errormessage);
+                    errorlist.Add(thisException.InnerException.Message);
                 }
 
                 errorlist.Add(thisException.ToString());

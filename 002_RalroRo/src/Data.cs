@@ -223,9 +223,13 @@ namespace RalroRo
                     byte[] cBuffer = new byte[originalLength];
                     System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf =
                         new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-                    // A single Read fills the buffer; the deserialiser then reads the table from
-                    // the start of it.
-                    csStream.Read(cBuffer, 0, cBuffer.Length);
+                    // Read is repeated until the stream ends or the buffer is full, as one Read
+                    // may return fewer bytes; the deserialiser then reads the table from the start.
+                    int offset = 0, count;
+                    while ((count = csStream.Read(cBuffer, offset, cBuffer.Length - offset)) > 0)
+                    {
+                        offset += count;
+                    }
 
                     System.Data.DataTable outValue = new System.Data.DataTable();
                     using (MemoryStream outStream = new MemoryStream(cBuffer))
@@ -285,7 +289,11 @@ namespace RalroRo
                     byte[] cBuffer = new byte[originalLength];
                     System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf =
                         new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-                    csStream.Read(cBuffer, 0, cBuffer.Length);
+                    int offset = 0, count;
+                    while ((count = csStream.Read(cBuffer, offset, cBuffer.Length - offset)) > 0)
+                    {
+                        offset += count;
+                    }
 
                     List<T> outValue = new List<T>();
                     using (MemoryStream outStream = new MemoryStream(cBuffer))

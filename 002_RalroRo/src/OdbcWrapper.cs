@@ -12,12 +12,15 @@ namespace RalroRo
         /// actual sizes.
         /// </summary>
         [DllImport("odbc32.dll", EntryPoint = "SQLDataSources")]
-        public static extern int SQLDataSources(Int32 EnvHandle, Int32 Direction, StringBuilder ServerName, Int32 ServerNameBufferLenIn, ref Int32 ServerNameBufferLenOut, StringBuilder Driver, Int32 DriverBufferLenIn, ref Int32 DriverBufferLenOut);
+        public static extern int SQLDataSources(IntPtr EnvHandle, Int32 Direction, StringBuilder ServerName, Int32 ServerNameBufferLenIn, ref Int32 ServerNameBufferLenOut, StringBuilder Driver, Int32 DriverBufferLenIn, ref Int32 DriverBufferLenOut);
 
         /// <summary>
         /// Fills the environment handle that SQLDataSources takes; both return ODBC result codes.
         /// </summary>
         [DllImport("odbc32.dll", EntryPoint = "SQLAllocEnv")]
-        public static extern int SQLAllocEnv(ref Int32 EnvHandle);
+        public static extern int SQLAllocEnv(ref IntPtr EnvHandle);
+
+        [DllImport("odbc32.dll", EntryPoint = "SQLFreeEnv")]
+        public static extern int SQLFreeEnv(IntPtr EnvHandle);
     }
 }

@@ -38,18 +38,18 @@ namespace RalroRo
         private Int16 _PGattempts;
 
         /// <summary>
-        /// Order matters: the provider fix must come before the settings database opens, the
-        /// connection string must exist before logging is set up, and set_version must come before
-        /// create because it sets the expiry date every function checks.
+        /// Order matters: the provider fix must come before the settings database opens, and
+        /// set_version must come before both, because it reads the shared database location and
+        /// sets the expiry date every function checks.
         /// </summary>
         public void AutoOpen()
         {
             setInvariantSqlServerCompactDataProvider();
             ExcelIntegration.RegisterUnhandledExceptionHandler(ExcelErrorHandler); ;
+            set_version();
             _excelDb = util.getSettingsDatabaseConnection(true, _sharedDatabase);
             _connectionString = util._connectionString;
             BelmeTo.error_handler(util._connectionString);
-            set_version();
             create();
         }
 
@@ -612,9 +612,6 @@ namespace RalroRo
                                     thisFunctionConnection.sqlCon = (SqlConnection)Data.getOpenedDataConnection(thisFunctionConnection.connection); ;
                                     if (thisFunctionConnection.sqlCon == null)
                                     {
-                                        // An early return from this branch leaves isBusy true, so
-                                        // this cached entry is never picked again and later calls
-                                        // open another connection.
                                         return "Connection to SS failure.  Check message center for more info.";
                                     }
                                 }
@@ -690,8 +687,6 @@ namespace RalroRo
 
                     }
                 }
-                // Any exception in the query or the ToString skips the isBusy reset, so that
-                // connection stays out of reuse until AutoClose.
                 result = Data.getSingleValueResultFromOpenConnection(thisFunctionConnection, subRes2, Convert.ToBoolean(thisFunctionHdr.multipleResultAllowed)).ToString();
                 thisFunctionConnection.isBusy = false;
                 return result;
@@ -705,6 +700,12 @@ namespace RalroRo
                 return "ERROR";
 
 
+            }
+            finally
+            {
+                // Every way out, a failure or an early return included, frees the connection for
+                // the next calculation.
+                if (thisFunctionConnection != null) thisFunctionConnection.isBusy = false;
             }
         }
 
@@ -732,17 +733,15 @@ namespace RalroRo
                     break;
                 case "dateTime":
                     DateTime valDateTime;
-                    // A failed parse leaves DateTime.MinValue, which is still written into the
-                    // SQL. The value is formatted in the current culture.
-                    DateTime.TryParse(whichValue, out valDateTime);
-                    sql = replacePlaceholder(sql, string.Format("?{0}", sqlDtlId), string.Format("'{0}'", valDateTime.ToString()));
+                    // The value is formatted in the current culture; text that is no date becomes
+                    // NULL, as for numbers.
+                    sql = replacePlaceholder(sql, string.Format("?{0}", sqlDtlId), DateTime.TryParse(whichValue, out valDateTime) ? string.Format("'{0}'", valDateTime.ToString()) : "NULL");
                     break;
                 case "date":
                     DateTime valDate;
-                    DateTime.TryParse(whichValue, out valDate);
                     // Only the short date in the current culture is written, so the server has to
                     // read that format.
-                    sql = replacePlaceholder(sql, string.Format("?{0}", sqlDtlId), string.Format("'{0}'", valDate.ToShortDateString()));
+                    sql = replacePlaceholder(sql, string.Format("?{0}", sqlDtlId), DateTime.TryParse(whichValue, out valDate) ? string.Format("'{0}'", valDate.ToShortDateString()) : "NULL");
                     break;
             }
             return sql;

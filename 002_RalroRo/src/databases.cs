@@ -196,11 +196,11 @@ namespace RalroRo
                     BelmeTo.error_handler("Unable to ping server: " + dataconnection.server);
                     return null;
                 }
-                SqlConnection dbCon = getSsConnection(dataconnection);
+                using SqlConnection dbCon = getSsConnection(dataconnection);
                 dbCon.Open();
 
-                // dbid > 6 leaves out the low-numbered system databases.
-                using (SqlDataAdapter da = new SqlDataAdapter("SELECT [name] FROM master.dbo.sysdatabases WHERE dbid > 6", dbCon))
+                // dbid > 4 leaves out the system databases.
+                using (SqlDataAdapter da = new SqlDataAdapter("SELECT [name] FROM master.dbo.sysdatabases WHERE dbid > 4", dbCon))
                 {
                     da.Fill(resultTable);
 
@@ -220,7 +220,7 @@ namespace RalroRo
         /// </summary>
         public static System.Net.NetworkInformation.IPStatus pingTest(string servername)
         {
-            System.Net.NetworkInformation.Ping ping = new System.Net.NetworkInformation.Ping();
+            using System.Net.NetworkInformation.Ping ping = new System.Net.NetworkInformation.Ping();
             PingOptions options = new PingOptions();
             // Use the default Ttl value which is 128,
             // but change the fragmentation behavior.
@@ -561,7 +561,7 @@ namespace RalroRo
         public static List<string> GetUserSystemDSN()
         {
             int rc = 0;
-            int envHandle = 0;
+            IntPtr envHandle = IntPtr.Zero;
 
             List<string> result = new List<string>();
 
@@ -589,6 +589,7 @@ namespace RalroRo
                     result.Add(sDSN.ToString().Trim());
                 }
             }
+            OdbcWrapper.SQLFreeEnv(envHandle);
 
             return result;
         }

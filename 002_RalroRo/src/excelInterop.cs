@@ -69,7 +69,7 @@ namespace RalroRo
 
         public static string getExcelOledbConString(string excelFilename, bool headerHasTitles = false)
         {
-            switch (System.IO.Path.GetExtension(excelFilename))
+            switch (System.IO.Path.GetExtension(excelFilename)?.ToLowerInvariant())
             {
                 case ".xls":
                     return string.Format(@"Provider=Microsoft.Jet.OLEDB.4.0;Data Source={0};Mode=ReadWrite;Extended Properties=""Excel 8.0;HDR={1};IMEX=1""", excelFilename, headerHasTitles ? "Yes" : "No");

@@ -150,13 +150,13 @@ namespace RalroRo
             int pos = 0, start = 0;
             ArrayList lst = new ArrayList();
 
-            for (int i = 0; i < expression.Length - 1; i++)
+            for (int i = 0; i < expression.Length; i++)
             {
                 // A null qualifier turns off quoting. A null delimiter never splits, so the whole
-                // string comes back as one piece.
+                // string comes back as one piece. A match may not run past the end.
                 if ((!Object.ReferenceEquals(qualifier, null)) &&
-                          (String.Compare(expression.Substring(i, qualifier.Length),
-                              qualifier, ignoreCase) == 0))
+                          (String.Compare(expression, i,
+                              qualifier, 0, qualifier.Length, ignoreCase) == 0))
                 {
                     res = !res;
 
@@ -164,7 +164,7 @@ namespace RalroRo
                 else
                 {
                     if (!res && (!Object.ReferenceEquals(delimiter, null)) &&
-                        (String.Compare(expression.Substring(i, delimiter.Length), delimiter, ignoreCase) == 0))
+                        (String.Compare(expression, i, delimiter, 0, delimiter.Length, ignoreCase) == 0))
                     {
                         lst.Add(expression.Substring(start, i - start));
                         // Moves one character past the delimiter, so pieces line up only for a
@@ -174,8 +174,9 @@ namespace RalroRo
                 }
             }
 
-            // An empty expression gives an empty array.
-            if (start < expression.Length)
+            // A trailing delimiter leaves an empty last piece; an empty expression gives an empty
+            // array.
+            if (start < expression.Length || lst.Count > 0)
             {
                 lst.Add(expression.Substring(start, expression.Length - start));
             }

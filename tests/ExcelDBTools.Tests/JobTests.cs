@@ -139,19 +139,20 @@ namespace ExcelDBTools.Tests
             var function = addFunction("FREEFORM", connection);
             Ui.AnswerNextDialog(dialog =>
             {
-                dialog.Controls.OfType<TextBox>().Single().Text = "2";
+                dialog.Controls.OfType<TextBox>().Single().Text = "10";
                 dialog.AcceptButton.PerformClick();
             });
             var editor = (AddFreeFormSql)openEditor(function, "action2");
             var sql = Ui.Field<TextBox>(editor, "TBmultilineSql");
-            Assert.Equal("SELECT <resultValue> FROM <tableName1> WHERE  <field1> = ?1 AND <field2> = ?2", sql.Text);
+            Assert.Equal("SELECT <resultValue> FROM <tableName1> WHERE  " + string.Join(" AND ", Enumerable.Range(1, 10).Select(i => string.Format("<field{0}> = ?{0}", i))), sql.Text);
             var parameters = Ui.Field<DataGridView>(editor, "DGVparameters");
-            Assert.Equal(2, parameters.Rows.Count);
+            Assert.Equal(10, parameters.Rows.Count);
             Ui.Type(parameters, 0, "testValueDataGridViewTextBoxColumn", "north");
-            Ui.Pick(parameters, 1, "CMBdataType", "numeric");
-            Ui.Pick(parameters, 1, "CMBparamTypes", "Constant");
-            Ui.Type(parameters, 1, "valueDataGridViewTextBoxColumn", "2");
-            sql.Text = "SELECT name FROM products WHERE region = ?1 AND price > ?2";
+            Ui.Pick(parameters, 9, "CMBdataType", "numeric");
+            Ui.Pick(parameters, 9, "CMBparamTypes", "Constant");
+            Ui.Type(parameters, 9, "valueDataGridViewTextBoxColumn", "2");
+            // ?1 is filled first and must leave ?10 alone.
+            sql.Text = "SELECT name FROM products WHERE region = ?1 AND price > ?10";
             Ui.Field<Button>(editor, "BTtestSql").PerformClick();
             var shown = Application.OpenForms.OfType<ShowTable>().Last();
             Assert.Equal("Cherry", ((DataTable)shown.DGVdata.DataSource).Rows[0][0]);
@@ -161,9 +162,9 @@ namespace ExcelDBTools.Tests
             {
                 var stored = db.sqlHdr.Single(h => h.SqlId == function.SqlId);
                 Assert.Equal(sql.Text, stored.sqlCode);
-                // One argument from Excel and one constant: the add-in registers it with one argument.
-                Assert.Equal(new short?[] { 1, 1, 2 }, new[] { stored.numberOfParameters, stored.numberOfConstantParameters, stored.totalNumberOfParameters });
-                Assert.Equal("C", db.sqlDtl.Single(d => d.SqlId == function.SqlId && d.SqlDtlId == 2).paramType);
+                // Nine arguments from Excel and one constant: the add-in registers it with nine arguments.
+                Assert.Equal(new short?[] { 9, 1, 10 }, new[] { stored.numberOfParameters, stored.numberOfConstantParameters, stored.totalNumberOfParameters });
+                Assert.Equal("C", db.sqlDtl.Single(d => d.SqlId == function.SqlId && d.SqlDtlId == 10).paramType);
             }
         }
 

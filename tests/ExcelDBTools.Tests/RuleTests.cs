@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using RalroRo;
@@ -14,16 +15,24 @@ namespace ExcelDBTools.Tests
     [Collection("tool")]
     public class RuleTests
     {
+        /// <summary>
+        /// A function on the SQL Server stand-in, where the builder also loads the tables' columns.
+        /// </summary>
+        static sqlHdr storeFunction(DraleTraEntities db, string name, bool manualOverride, string sql)
+        {
+            var connection = db.dataConnections.Add(new dataConnections { connectionType = "S", userid = "all", server = "127.0.0.1", sqlServerUserId = "postgres", password = "x", dbname = "exceldb", timeout = 15, description = name });
+            db.SaveChanges();
+            var function = db.sqlHdr.Add(new sqlHdr { functionName = name, connectionId = connection.connectionId, manualOverride = manualOverride, multipleResultAllowed = false, systemGenerated = false, sqlCode = sql });
+            db.SaveChanges();
+            return function;
+        }
+
         [Fact]
         public void QueryBuilderParsesBuildsSyncsParametersAndShowsData()
         {
             MainForm form = Tool.Form;
             var db = Tool.Get<DraleTraEntities>("_db");
-            // On the SQL Server stand-in, where the builder also loads the tables' columns.
-            var connection = db.dataConnections.Add(new dataConnections { connectionType = "S", userid = "all", server = "127.0.0.1", sqlServerUserId = "postgres", password = "x", dbname = "exceldb", timeout = 15, description = "rules" });
-            db.SaveChanges();
-            var function = db.sqlHdr.Add(new sqlHdr { functionName = "RULES", connectionId = connection.connectionId, manualOverride = false, multipleResultAllowed = false, systemGenerated = false, sqlCode = "SELECT p.name FROM public.products p WHERE p.region = ?1 AND p.code = ?2" });
-            db.SaveChanges();
+            var function = storeFunction(db, "RULES", false, "SELECT p.name FROM public.products p WHERE p.region = ?1 AND p.code = ?2");
             db.sqlDtl.Add(new sqlDtl { SqlId = function.SqlId, SqlDtlId = 1, paramName = "region", dataType = "text", paramType = "E", testValue = "north" });
             db.sqlDtl.Add(new sqlDtl { SqlId = function.SqlId, SqlDtlId = 3, paramName = "gone", dataType = "text", paramType = "E" });
             db.SaveChanges();
@@ -44,6 +53,44 @@ namespace ExcelDBTools.Tests
         }
 
         [Fact]
+        public void QueryBuilderReadsEveryJoinedTableQualifiesComputedFieldsAndKeepsManualSqlOnNo()
+        {
+            MainForm form = Tool.Form;
+            var function = storeFunction(Tool.Get<DraleTraEntities>("_db"), "JOINS", true, "SELECT p.name AS label, p.price * 2 FROM public.products p INNER JOIN public.products q ON p.code = q.code INNER JOIN public.products r ON q.code = r.code WHERE p.region = ?1");
+            var builder = (AddSql)JobTests.openEditor(function, "Action1");
+            Assert.Equal("public.products/p|public.products/q|public.products/r", string.Join("|", builder._tablesSelected.Select(t => t.schemaAndTableName + "/" + t.tableAlias)));
+            Assert.Equal("public.products.name|public.products.price", string.Join("|", builder._fieldsSelected.Select(f => f.realTableName + "." + f.justFieldName)));
+
+            // Unticking the manual override and answering No keeps the manual SQL.
+            Ui.AnswerNextDialog(dialog => dialog.Controls.OfType<Button>().Single(b => b.Text.Contains("No")).PerformClick());
+            typeof(CheckBox).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(builder.CBmanualSql, new object[] { EventArgs.Empty });
+            Assert.True(builder.CBmanualSql.Checked);
+            Assert.True(builder._sqlHdr.manualOverride.Value);
+            builder.Close();
+        }
+
+        [Fact]
+        public void FlatFileIsReadWithRepeatedTitlesTrailingEmptyFieldsAndNoQualifier()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv");
+            File.WriteAllLines(file, new[] { "name,name,price", "Apple,Red,1.5", "Cherry,Dark," });
+            var connection = new dataConnections { connectionType = "F", fileName = file, delimiter = ",", textQualifier = "\"", doesFirstRowContainTitles = true };
+            DataTable data = Data.getData(connection, 0);
+            Assert.Equal(3, data.Columns.Count);
+            Assert.Equal(new object[] { "Cherry", "Dark", "" }, data.Rows[1].ItemArray);
+            // Without a qualifier the split character is the delimiter's second character.
+            connection.textQualifier = null;
+            connection.delimiter = " ,";
+            Assert.Equal("Apple", Data.getData(connection, 0).Rows[0][0]);
+        }
+
+        [Fact]
+        public void ExcelConnectionStringReadsTheExtensionInAnyCaseAndKeepsThePath()
+        {
+            Assert.Equal(@"Provider=Microsoft.ACE.OLEDB.12.0;Data Source=C:\YES\Book.XLSX;Extended Properties=""Excel 12.0 Xml;HDR=NO;IMEX=1""", excelInterop.getExcelOledbConString(@"C:\YES\Book.XLSX"));
+        }
+
+        [Fact]
         public void IsSqlValidAcceptsASelectAndRefusesChangesAndBadSyntax()
         {
             var builder = new AddSql(null, 0, null, 0);
@@ -56,6 +103,7 @@ namespace ExcelDBTools.Tests
         public void MySplitKeepsQualifiedDelimiters()
         {
             Assert.Equal(new[] { "a", "'b,c'", "d" }, util.mySplit("a,'b,c',d", ",", "'", false));
+            Assert.Equal(new[] { "a", "b", "" }, util.mySplit("a,b,", ",", "'", false));
             Assert.Empty(util.mySplit("", ",", "'", false));
         }
 

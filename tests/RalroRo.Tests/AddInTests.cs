@@ -96,6 +96,50 @@ namespace RalroRo.Tests
         {
             Assert.Equal("ERROR", calculate("BADCOLUMN", "A1"));
             Assert.Contains(BelmeTo.errorlist, m => m.Contains("column \"nosuch\" does not exist"));
+            // The failed calculation gives its connection back for the next one.
+            Assert.DoesNotContain(cachedConnections().Cast<openedConnections>(), c => c.isBusy);
+        }
+
+        [Fact]
+        public void AutoOpenOpensTheSharedDatabaseNamedInTheRegistry()
+        {
+            string shared = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "shared", "DraleTra.sdf");
+            Directory.CreateDirectory(Path.GetDirectoryName(shared));
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CleanDB.sdf"), shared, true);
+            using (var db = new DraleTraEntities("Data Source=" + shared + ";"))
+            {
+                var pg = db.dataConnections.Add(new dataConnections { connectionType = "O", userid = "all", dsn = "exceldbtools", description = "shared" });
+                db.SaveChanges();
+                addFunction(db, pg.connectionId, "SHAREDNAME", "select name from products where code = ?1", false, "text:E");
+            }
+            // A fresh load of the add-in, whose functions come from the shared database.
+            var state = new[] { "_excelDb", "_sqlHdr", "_sqlDtl" }.Select(n => addIn.GetField(n, BindingFlags.NonPublic | BindingFlags.Static)).ToArray();
+            var saved = state.Select(f => f.GetValue(null)).ToArray();
+            state[1].SetValue(null, new System.Collections.Generic.List<sqlHdr>());
+            state[2].SetValue(null, new System.Collections.Generic.List<sqlDtl>());
+            registry.write_registry_value("", "_seltevan5", shared, true);
+            try
+            {
+                new global::RalroRo.RalroRo().AutoOpen();
+                Assert.Equal("Cherry", calculate("SHAREDNAME", "C3"));
+            }
+            finally
+            {
+                registry.write_registry_value("", "_seltevan5", "", true);
+                for (int i = 0; i < state.Length; i++) { state[i].SetValue(null, saved[i]); }
+            }
+        }
+
+        [Fact]
+        public void DataSourceNamesAreListedThroughOdbc()
+        {
+            Assert.Contains("exceldbtools", databases.GetUserSystemDSN());
+        }
+
+        [Fact]
+        public void MySplitEndsWithAnEmptyPieceAfterATrailingDelimiter()
+        {
+            Assert.Equal(new[] { "a", "'b,c'", "" }, util.mySplit("a,'b,c',", ",", "'", false));
         }
 
         [Fact]

@@ -251,7 +251,9 @@ namespace ExcelDBTools
 
 
                 
+                // Show returns once the menu has closed, so it is released then.
                 menu1.Show(this.TBmultilineSql, e.Location);
+                menu1.Dispose();
             }
         }
     }

@@ -115,8 +115,8 @@ namespace ExcelDBTools
             // Walks the tokens of each FROM source. The first run of identifier and dot tokens is
             // the table name. Identifiers after a whitespace token go to the alias. A comma, LEFT,
             // INNER, RIGHT or JOIN closes the current table, and ON switches to reading join
-            // fields. For "dbo.A a INNER JOIN dbo.B b ON a.ID = b.ID" this yields dbo.A with alias
-            // a, dbo.B with alias b, and ID as a join field.
+            // fields until the next JOIN. For "dbo.A a INNER JOIN dbo.B b ON a.ID = b.ID" this
+            // yields dbo.A with alias a, dbo.B with alias b, and ID as a join field.
             Boolean inTableName = false;
             Boolean inWhereField = false;
             StringBuilder tableName = new StringBuilder();
@@ -154,6 +154,12 @@ namespace ExcelDBTools
                         // last dot, e.g. "ID" from "a.ID".
                         if (inOnClause)
                         {
+                            // JOIN ends the join condition, and the next table name follows.
+                            if (token.TokenType == TSqlTokenType.Join)
+                            {
+                                inOnClause = false;
+                                inWhereField = false;
+                            }
                             if (token.TokenType != TSqlTokenType.WhiteSpace || inWhereField)
                             {
                                 if (token.TokenType == TSqlTokenType.Identifier || token.TokenType == TSqlTokenType.QuotedIdentifier || token.TokenType == TSqlTokenType.AsciiStringOrQuotedIdentifier || token.TokenType == TSqlTokenType.Dot)
@@ -278,8 +284,8 @@ namespace ExcelDBTools
         private List<sqlFields> getListOfFields(TSqlStatement tss, IList<SelectElement> fragments)
         {
             // Each SELECT element is read token by token. The last non-operator token is the
-            // field, and the tokens in front of it are the qualifier. Operators and "(" are
-            // skipped, so "SUM(o.Amount)" still reads as qualifier "o" and field "Amount".
+            // field, and the tokens in front of it are the qualifier. Operators and parentheses
+            // are skipped, so "SUM(o.Amount)" still reads as qualifier "o" and field "Amount".
             List<sqlFields> result = new List<sqlFields>();
             if (fragments != null)
             {
@@ -303,17 +309,17 @@ namespace ExcelDBTools
                         }
                         else if (token.TokenType != TSqlTokenType.Plus && token.TokenType != TSqlTokenType.Minus &&
                                  token.TokenType != TSqlTokenType.Divide && token.TokenType != TSqlTokenType.Star &&
-                                 token.TokenType != TSqlTokenType.Ampersand && token.TokenType != TSqlTokenType.LeftParenthesis)
+                                 token.TokenType != TSqlTokenType.Ampersand && token.TokenType != TSqlTokenType.LeftParenthesis &&
+                                 token.TokenType != TSqlTokenType.RightParenthesis)
                         {
-                            lastText = token.Text.Replace("[", "").Replace("]", "");
-                            // Only tokens at least two before the element end count as qualifier.
-                            // For "o.Amount" (3 tokens) that is just "o". For "dbo.Orders.Id" (5
-                            // tokens) it is "dbo.Orders". The final dot and the field never join
-                            // the qualifier.
-                            if (index <= fragment.LastTokenIndex - 2)
+                            // A dot moves the name before it into the qualifier. For "o.Amount"
+                            // that is "o", for "dbo.Orders.Id" it is "dbo.Orders"; the part after
+                            // the last dot is the field.
+                            if (token.TokenType == TSqlTokenType.Dot)
                             {
-                                tableName.Append(lastText);
+                                tableName.Append(tableName.Length > 0 ? "." : "").Append(lastText);
                             }
+                            lastText = token.Text.Replace("[", "").Replace("]", "");
                         }
                     }
                     // Stores the name still pending when the element ends without trailing
@@ -678,7 +684,7 @@ namespace ExcelDBTools
                                     thisDetail.dataType = Data.getDataType(thisDetail.sqlDBDataType);
                                     thisDetail.paramType = "E";
                                     found = true;
-                                    if (thisDetail.paramName == "SETID" && String.IsNullOrEmpty(thisDetail.paramType))
+                                    if (thisDetail.paramName == "SETID")
                                     {
                                         thisDetail.paramType = "C";
                                         thisDetail.value = "SHARE";
@@ -1112,7 +1118,7 @@ namespace ExcelDBTools
                 TVtablesAndViews.Nodes.Add(nodeViews);
                 HideCheckBox(TVtablesAndViews, nodeViews);
             }
-            // Expanding happens inside Suspend/PerformLayout so the tree lays out once.
+            // Expanding happens inside Suspend/ResumeLayout so the tree lays out once.
             TVtablesAndViews.SuspendLayout();
             if (expandTable)
             {
@@ -1122,7 +1128,7 @@ namespace ExcelDBTools
             {
                 nodeViews.ExpandAll();
             }
-            TVtablesAndViews.PerformLayout();
+            TVtablesAndViews.ResumeLayout();
         }
 
         private void populateFieldsAndFilters()
@@ -1430,7 +1436,7 @@ p.realTableName == _tablesSelected[i].schemaAndTableName))
                     ToolStripProgressBar1.MarqueeAnimationSpeed = 50;
                     break;
                 case 1:
-                    toolStripStatusLabel1.Text = String.Format("Error loading fields.  Please check your connection, also see message center for more details", e.UserState);
+                    toolStripStatusLabel1.Text = String.Format("Error loading fields.  Please check your connection, also see message center for more details: {0}", e.UserState);
                     ToolStripProgressBar1.Style = ProgressBarStyle.Continuous;
                     ToolStripProgressBar1.Value = 0;
                     ToolStripProgressBar1.MarqueeAnimationSpeed = 0;
@@ -1906,10 +1912,10 @@ p.realTableName == _tablesSelected[i].schemaAndTableName))
                         sql = getSubstitutionValue(sql, val.dataType, val.value, val.SqlDtlId);
                         break;
                     case "N":
-                        sql = sql.Replace(String.Format("= ?{0}", val.SqlDtlId), "IS NULL");
+                        sql = replacePlaceholder(sql, String.Format("= ?{0}", val.SqlDtlId), "IS NULL");
                         break;
                     case "D":
-                        sql = sql.Replace(String.Format("?{0}", val.SqlDtlId), val.effectiveDateLogic);
+                        sql = replacePlaceholder(sql, String.Format("?{0}", val.SqlDtlId), val.effectiveDateLogic);
                         break;
                     default:
                         if (string.IsNullOrEmpty(val.testValue))
@@ -1938,29 +1944,37 @@ p.realTableName == _tablesSelected[i].schemaAndTableName))
                 case "text":
                     // Text is quoted with single quotes doubled, so O'Neil becomes 'O''Neil'. A
                     // null value becomes ''.
-                    sql = sql.Replace(String.Format("?{0}", sqlDtlId), String.Format("'{0}'", (whichValue ?? "").Replace("'", "''")));
+                    sql = replacePlaceholder(sql, String.Format("?{0}", sqlDtlId), String.Format("'{0}'", (whichValue ?? "").Replace("'", "''")));
                     break;
                 case "numeric":
                     // Numeric and double values are inserted exactly as typed, unquoted.
-                    sql = sql.Replace(String.Format("?{0}", sqlDtlId), String.Format("{0}", whichValue));
+                    sql = replacePlaceholder(sql, String.Format("?{0}", sqlDtlId), String.Format("{0}", whichValue));
                     break;
                 case "double":
-                    sql = sql.Replace(String.Format("?{0}", sqlDtlId), String.Format("{0}", whichValue));
+                    sql = replacePlaceholder(sql, String.Format("?{0}", sqlDtlId), String.Format("{0}", whichValue));
                     break;
                 case "dateTime":
                     DateTime dt;
                     // Parsing and formatting use the current culture. An unparsable value leaves
                     // DateTime.MinValue, and that is what gets substituted.
                     DateTime.TryParse(whichValue, out dt);
-                    sql = sql.Replace(String.Format("?{0}", sqlDtlId), String.Format(@"'{0}'", dt.ToString()));
+                    sql = replacePlaceholder(sql, String.Format("?{0}", sqlDtlId), String.Format(@"'{0}'", dt.ToString()));
                     break;
                 case "date":
                     DateTime dtDate;
                     DateTime.TryParse(whichValue, out dtDate);
-                    sql = sql.Replace(String.Format("?{0}", sqlDtlId), String.Format(@"'{0}'", dtDate.ToShortDateString()));
+                    sql = replacePlaceholder(sql, String.Format("?{0}", sqlDtlId), String.Format(@"'{0}'", dtDate.ToShortDateString()));
                     break;
             }
             return sql;
+        }
+
+        /// <summary>
+        /// Replaces each placeholder that no digit follows, so "?1" leaves "?10" alone.
+        /// </summary>
+        private static String replacePlaceholder(String sql, String placeholder, String value)
+        {
+            return Regex.Replace(sql, Regex.Escape(placeholder) + @"(?!\d)", m => value ?? "");
         }
 
         /// <summary>
@@ -2218,6 +2232,7 @@ p.realTableName == _tablesSelected[i].schemaAndTableName))
                 else
                 {
                     CBmanualSql.Checked = true;
+                    _sqlHdr.manualOverride = true;
                 }
             }
         }
@@ -2345,6 +2360,7 @@ p.realTableName == _tablesSelected[i].schemaAndTableName))
             if ((_PGshowwarningtestexcel == 1) && (checkIfExcelIsRunning()))
             {
                 showWarningThatExcelIsRunning();
+                this.Cursor = Cursors.Default;
                 return;
             }
             testExcel();

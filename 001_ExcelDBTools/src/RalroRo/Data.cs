@@ -203,9 +203,13 @@ namespace RalroRo
                     {
                         byte[] newByteStream = new byte[originalLength];
                         BinaryFormatter bf = new BinaryFormatter();
-                        // A single Read may return fewer bytes than requested; its return value is
-                        // not checked here.
-                        decompressStream.Read(newByteStream, 0, newByteStream.Length);
+                        // A single Read may return fewer bytes than requested, so it is repeated
+                        // until the stream ends or the buffer is full.
+                        int offset = 0, count;
+                        while ((count = decompressStream.Read(newByteStream, offset, newByteStream.Length - offset)) > 0)
+                        {
+                            offset += count;
+                        }
                         DataTable newTable = new DataTable();
 
                         using (MemoryStream newStream = new MemoryStream(newByteStream))
@@ -257,7 +261,11 @@ namespace RalroRo
                     // compressList.
                     byte[] newByteStream = new byte[originalLength];
                     BinaryFormatter bf = new BinaryFormatter();
-                    decompressStream.Read(newByteStream, 0, newByteStream.Length);
+                    int offset = 0, count;
+                    while ((count = decompressStream.Read(newByteStream, offset, newByteStream.Length - offset)) > 0)
+                    {
+                        offset += count;
+                    }
                     List<T> newList = new List<T>();
 
                     using (MemoryStream newStream = new MemoryStream(newByteStream))

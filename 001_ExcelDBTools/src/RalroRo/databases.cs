@@ -44,11 +44,11 @@ namespace RalroRo
                     BelmeTo.error_handler("Unable to ping server: " + dataconnection.server, null, null, null);
                     return null;
                 }
-                SqlConnection sqlConnection = getSsConnection(dataconnection);
+                using SqlConnection sqlConnection = getSsConnection(dataconnection);
                 sqlConnection.Open();
-                // dbid > 6 skips the low-numbered databases (master, tempdb, model, msdb and the
-                // like) so only user databases are listed.
-                using (SqlDataAdapter sqlDataAdapter = new SqlDataAdapter("SELECT [name] FROM master.dbo.sysdatabases WHERE dbid > 6", sqlConnection))
+                // dbid > 4 skips the system databases (master, tempdb, model and msdb) so only
+                // user databases are listed.
+                using (SqlDataAdapter sqlDataAdapter = new SqlDataAdapter("SELECT [name] FROM master.dbo.sysdatabases WHERE dbid > 4", sqlConnection))
                 {
                     sqlDataAdapter.Fill(dt);
                     return dt;
@@ -63,7 +63,7 @@ namespace RalroRo
 
         public static IPStatus pingTest(string servername)
         {
-            Ping pingSender = new Ping();
+            using Ping pingSender = new Ping();
             PingOptions options = new PingOptions();
 
             // Use the default Ttl value which is 128,
@@ -758,6 +758,10 @@ namespace RalroRo
         private static extern int SQLDataSources(int EnvHandle, int Direction, StringBuilder ServerName, int ServerNameBufferLenIn, ref int ServerNameBufferLenOut, StringBuilder Driver, int DriverBufferLenIn, ref int DriverBufferLenOut);
         [DllImport("odbc32.dll")]
         private static extern int SQLDataSources(long EnvHandle, long Direction, StringBuilder ServerName, long ServerNameBufferLenIn, ref long ServerNameBufferLenOut, StringBuilder Driver, long DriverBufferLenIn, ref long DriverBufferLenOut);
+        [DllImport("odbc32.dll")]
+        private static extern int SQLFreeEnv(int EnvHandle);
+        [DllImport("odbc32.dll")]
+        private static extern int SQLFreeEnv(long EnvHandle);
 
         public static List<string> GetUserSystemDSN()
         {
@@ -789,6 +793,7 @@ namespace RalroRo
                                 databaseList.Add(dsn.ToString().Trim());
                             }
                         }
+                        SQLFreeEnv(lngEnv);
                     }
                 }
                 catch (Exception ex)
@@ -816,6 +821,7 @@ namespace RalroRo
                                 databaseList.Add(dsn.ToString().Trim());
                             }
                         }
+                        SQLFreeEnv(intEnv);
                     }
                 }
                 catch (Exception ex)

@@ -403,24 +403,23 @@ namespace RalroRo
             excelExtn = excelFilename;
             string excelFormat = System.IO.Path.GetExtension(excelExtn);
 
-            switch (excelFormat)
+            switch (excelFormat?.ToLowerInvariant())
             {
                 case (".xls"):
-                    // The placeholder XLS is replaced by the whole path. The extension check is
-                    // case-sensitive, so ".XLS" gives an empty string.
+                    // The placeholder XLS is replaced by the whole path. The extension check
+                    // ignores case, so ".XLS" reads as ".xls".
                     r = xls.Replace("XLS", excelExtn);
                     if (!headerHasTitles)
                     {
-                        // Replaces "Yes" only, which appears solely as HDR=Yes in the .xls
-                        // template.
-                        r = r.Replace("Yes", "No");
+                        // Replaces the header flag only, so the path keeps its letters.
+                        r = r.Replace("HDR=Yes", "HDR=No");
                     }
                     break;
                 case (".xlsx"):
                     r = xlsx.Replace("XLS", excelExtn);
                     if (!headerHasTitles)
                     {
-                        r = r.Replace("YES", "NO");
+                        r = r.Replace("HDR=YES", "HDR=NO");
                     }
                     break;
                 default:
@@ -443,20 +442,20 @@ namespace RalroRo
             excelExtn = excelFilename;
             string excelFormat = System.IO.Path.GetExtension(excelExtn);
 
-            switch (excelFormat)
+            switch (excelFormat?.ToLowerInvariant())
             {
                 case (".xls"):
                     r = xls.Replace("XLS", excelExtn);
                     if (!headerHasTitles)
                     {
-                        r = r.Replace("Yes", "No");
+                        r = r.Replace("HDR=Yes", "HDR=No");
                     }
                     break;
                 case (".xlsx"):
                     r = xlsx.Replace("XLS", excelExtn);
                     if (!headerHasTitles)
                     {
-                        r = r.Replace("YES", "NO");
+                        r = r.Replace("HDR=YES", "HDR=NO");
                     }
                     break;
                 default:
@@ -485,7 +484,7 @@ namespace RalroRo
 
         /// <summary>
         /// Creates one "&lt;table&gt;_Association" sheet per table and inserts every row as quoted
-        /// text with single quotes removed. Header row is on. Errors are logged and true is still
+        /// text with single quotes removed. Header row is on. Errors are logged and false is
         /// returned.
         /// </summary>
         public static bool writeToExcelOleDb(DataSet ds, string excelFileName)
@@ -511,7 +510,7 @@ namespace RalroRo
                                 sqlCreateTable += ",";
                             }
 
-                            sqlCreateTable += column.ColumnName;
+                            sqlCreateTable += "[" + column.ColumnName + "]";
 
                             // The target type comes from the .NET column type name; integer types
                             // become Double and any unlisted type becomes string.
@@ -560,8 +559,8 @@ namespace RalroRo
                                     }
                                     // Every value is quoted text even for Double columns.
                                     // Apostrophes are removed, so "O'Neil" is written as "ONeil".
-                                    // A null value is written as an empty string.
-                                    insertSql = insertSql + "'" + dr[i].ToString().Trim().Replace("'", "") + "'";
+                                    // A null value is written as NULL.
+                                    insertSql = insertSql + (dr.IsNull(i) ? "NULL" : "'" + dr[i].ToString().Trim().Replace("'", "") + "'");
                                 }
                                 insertSql += ")";
                                 cmd.CommandText = insertSql;
@@ -576,6 +575,7 @@ namespace RalroRo
             catch (Exception ex)
             {
                 BelmeTo.error_handler(ex.Message, ex, new StackTrace(true));
+                retCode = false;
             }
 
 

@@ -16,8 +16,7 @@ namespace RalroRo
     {
         /// <summary>
         /// Returns false for an empty name or when any line has fewer fields than the first line
-        /// with at least one field. Lines with more fields pass. The reader is not disposed if
-        /// reading throws.
+        /// with at least one field. Lines with more fields pass. A null qualifier counts as none.
         /// </summary>
         public static bool filecheck_ok(string filename, string delimiter, string textqualifier)
         {
@@ -26,14 +25,14 @@ namespace RalroRo
                 int ctr = 0;
                 string[] lineArray = null;
 
-                var reader = new StreamReader(filename);
+                using var reader = new StreamReader(filename);
                 string line = null;
 
                 while (!reader.EndOfStream)
                 {
                     line = reader.ReadLine();
 
-                    if (!string.IsNullOrEmpty(textqualifier.Trim()))
+                    if (!string.IsNullOrEmpty(textqualifier?.Trim()))
                     {
                         lineArray = util.mySplit(line, delimiter, textqualifier, true);
                     }
@@ -81,7 +80,7 @@ namespace RalroRo
             {
                 int ctr = 0;
 
-                var reader = new StreamReader(dataConnection.fileName);
+                using var reader = new StreamReader(dataConnection.fileName);
                 while (reader.ReadLine() != null)
                 {
                     ctr++;
@@ -121,7 +120,7 @@ namespace RalroRo
                     }
                 }
 
-                var reader = new StreamReader(dataConnection.fileName);
+                using var reader = new StreamReader(dataConnection.fileName);
                 string line = null;
 
                 string[] lineArray = null;
@@ -145,7 +144,8 @@ namespace RalroRo
                     linectr++;
                     // New columns are added whenever a line has more fields than the table, so
                     // later wider lines still fit. With titles, columns added after the first line
-                    // are named from that line's own values.
+                    // are named from that line's own values; a name already taken gets the
+                    // table's default column name.
                     if (linectr == 1 || (lineArray.Count() > myDataTable.Columns.Count))
                     {
                         i = myDataTable.Columns.Count;
@@ -153,7 +153,7 @@ namespace RalroRo
                         {
                             if ((bool)dataConnection.doesFirstRowContainTitles)
                             {
-                                myDataTable.Columns.Add(lineArray[i]);
+                                myDataTable.Columns.Add(myDataTable.Columns.Contains(lineArray[i]) ? null : lineArray[i]);
                             }
                             else {
                                 myDataTable.Columns.Add((i + 1).ToString().Trim());
@@ -178,9 +178,8 @@ namespace RalroRo
                         myDataTable.Rows.Add(lineArray);
                     }
 
-                    // The limit counts lines read, header included. With numberOfRecords 5 the
-                    // loop stops after line 6, keeping 6 rows without titles or 5 with titles.
-                    if ((numberOfRecords != 0) & linectr > numberOfRecords)
+                    // The limit counts rows kept, so a header line is not counted.
+                    if ((numberOfRecords != 0) & rowctr >= numberOfRecords)
                     {
                         break;
                     }

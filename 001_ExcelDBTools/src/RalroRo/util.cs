@@ -11,6 +11,7 @@ using ExcelDBTools;
 using System.Data.SqlClient;
 using System.Data.OleDb;
 using System.Data.Odbc;
+using System.Text.RegularExpressions;
 
 namespace RalroRo
 {
@@ -143,6 +144,7 @@ namespace RalroRo
                 // comparison throw into the outer catch.
                 dbVersion inUse = entities.dbVersion.FirstOrDefault<dbVersion>();
                 dbVersion cleanVersion = clean.dbVersion.FirstOrDefault<dbVersion>();
+                clean.Dispose();
                 if (cleanVersion.version > inUse.version)
                 {
                     clean = null;
@@ -173,10 +175,10 @@ namespace RalroRo
                 string path = "";
                 path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                 // Removing the build folder names makes a path like C:\proj\bin\Debug resolve to
-                // C:\proj, where the .xll file is expected.
-                path = path.Replace(@"\bin", "");
-                path = path.Replace(@"\Debug", "");
-                path = path.Replace(@"\Release", "");
+                // C:\proj, where the .xll file is expected; only whole folder names are removed.
+                path = Regex.Replace(path, @"\\bin(?=\\|$)", "");
+                path = Regex.Replace(path, @"\\Debug(?=\\|$)", "");
+                path = Regex.Replace(path, @"\\Release(?=\\|$)", "");
                 // The flag picks the 32-bit or 64-bit add-in file.
                 path = path + (bitoffice32 ? @"\RalroRo-AddIn.xll" : @"\RalroRo-AddIn64.xll");
                 if (writeLog)
@@ -238,19 +240,19 @@ namespace RalroRo
             int lastindex = 0;
             ArrayList resultList = new ArrayList();
 
-            // The last character is never looked at as a delimiter or qualifier, so a trailing
-            // delimiter stays inside the last field.
-            for (int i = 0; i < expression.Length - 1; i++)
+            // Every character is looked at, so a trailing delimiter ends the last field and leaves
+            // an empty one after it.
+            for (int i = 0; i < expression.Length; i++)
             {
-                // Substring throws when the qualifier would run past the end of the expression.
-                if ((qualifier != null) && (string.Compare(expression.Substring(i, qualifier.Length), qualifier, ignoreCase) == 0))
+                // A qualifier or delimiter that would run past the end does not match.
+                if ((qualifier != null) && (string.Compare(expression, i, qualifier, 0, qualifier.Length, ignoreCase) == 0))
                 {
                     // Every qualifier match toggles quoting, so unbalanced qualifiers leave the
                     // rest of the text unsplit.
                     isescaped = !isescaped;
                 }
 
-                else if (!isescaped && (delimiter != null) && (string.Compare(expression.Substring(i, delimiter.Length), delimiter, ignoreCase) == 0))
+                else if (!isescaped && (delimiter != null) && (string.Compare(expression, i, delimiter, 0, delimiter.Length, ignoreCase) == 0))
                 {
                     resultList.Add(expression.Substring(lastindex, i - lastindex));
                     // Skips exactly one character, which assumes a one-character delimiter.
@@ -258,9 +260,9 @@ namespace RalroRo
                 }
             }
 
-            // Adds the remaining text as the last element; an empty expression therefore gives an
-            // empty array.
-            if (lastindex < expression.Length)
+            // Adds the remaining text as the last element, empty after a trailing delimiter; an
+            // empty expression therefore gives an empty array.
+            if (lastindex < expression.Length || resultList.Count > 0)
             {
                 resultList.Add(expression.Substring(lastindex, expression.Length - lastindex));
             }
