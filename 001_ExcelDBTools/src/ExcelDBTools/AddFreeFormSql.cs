@@ -31,7 +31,7 @@ namespace ExcelDBTools
             // instead of loading stored SQL.
             if (String.IsNullOrEmpty(_sqlHdr.sqlCode))
             {
-                InputBoxValidation ba = new InputBoxValidation(delegate(string val)
+                InputBoxValidation validation = new InputBoxValidation(delegate(string val)
                 {
                     int i;
                     bool b = Int32.TryParse(val, out i);
@@ -50,8 +50,8 @@ namespace ExcelDBTools
 
                 String inputMessage = "";
                 
-                DialogResult getInternalAPIKey = InputBox.Show("Number of Parameters (1-17):", "Enter the number of parameters (you can change this any time later) 1-17:", ref inputMessage, ba);
-                if (getInternalAPIKey == System.Windows.Forms.DialogResult.OK)
+                DialogResult result = InputBox.Show("Number of Parameters (1-17):", "Enter the number of parameters (you can change this any time later) 1-17:", ref inputMessage, validation);
+                if (result == System.Windows.Forms.DialogResult.OK)
                 {
                     
                     // The validator has already limited this to a whole number from 1 to 17.
@@ -135,11 +135,11 @@ namespace ExcelDBTools
                 // not see a row that was only added.
                 _db.SaveChanges();
             }
-            foreach (var s1 in _db.sqlTableNames.Where(p => p.SqlId == _sqlid))
+            foreach (var table in _db.sqlTableNames.Where(p => p.SqlId == _sqlid))
             {
 
                 // Table names are joined with commas only, so "a" and "b" give "a,b".
-                tables = (String.IsNullOrEmpty(tables)) ? String.Format("{0}", s1.sqlTableName) : String.Format("{0},{1}", tables, s1.sqlTableName);
+                tables = (String.IsNullOrEmpty(tables)) ? String.Format("{0}", table.sqlTableName) : String.Format("{0},{1}", tables, table.sqlTableName);
             }
             // With one table "<tableName1>" and 2 parameters the result is "SELECT <resultValue>
             // FROM <tableName1> WHERE  <field1> = ?1 AND <field2> = ?2", with two spaces after
@@ -224,14 +224,14 @@ namespace ExcelDBTools
             MessageBox.Show("select table");
         }
 
-        private int getIndexOfCharAfter(string p1, int position, string p2)
+        private int getIndexOfCharAfter(string separator, int position, string text)
         {
-            return p2.IndexOf(p1, position);
+            return text.IndexOf(separator, position);
         }
 
-        private int getIndexOfCharBefore(string p1, int position, string p2)
+        private int getIndexOfCharBefore(string separator, int position, string text)
         {
-            return p2.LastIndexOf(p1, position);
+            return text.LastIndexOf(separator, position);
         }
 
         private void TBmultilineSql_MouseDown(object sender, MouseEventArgs e)

@@ -193,8 +193,7 @@ namespace ExcelDBTools
                     }
                     else
                     {
-                        string str3;
-                        string str4 = str3 = "";
+                        string officeVersion, bitness;
                         // Defaults to "x86" so a 64-bit OS with no readable Bitness entry is
                         // treated as 32-bit Office.
                         str = "x86";
@@ -204,11 +203,11 @@ namespace ExcelDBTools
                         // value untouched.
                         for (i = 12; i < 20; i++)
                         {
-                            str3 = i.ToString().Trim() + ".0";
-                            str4 = registry.ReadMicrosoftRegistryValueOutlook(str3, "Bitness", "");
-                            if (!(string.IsNullOrEmpty(str4) || (str4 == "NOREG")))
+                            officeVersion = i.ToString().Trim() + ".0";
+                            bitness = registry.ReadMicrosoftRegistryValueOutlook(officeVersion, "Bitness", "");
+                            if (!(string.IsNullOrEmpty(bitness) || (bitness == "NOREG")))
                             {
-                                str = str4;
+                                str = bitness;
                             }
                         }
 
@@ -352,12 +351,12 @@ namespace ExcelDBTools
                     this.LBwelcomemessage.Text = string.Format("Welcome to {0}. This is an activated version. For more info see:", "Seltevan Excel DB Tools ");
                 }
             }
-            catch (Exception exception2)
+            catch (Exception exception)
             {
                 // Any exception while reading or applying the licence state leaves the product in
                 // trial mode.
                 this._PGregistrationid = 0;
-                BelmeTo.error_handler(exception2.Message, exception2, new StackTrace(true), this.TMErrorTimer);
+                BelmeTo.error_handler(exception.Message, exception, new StackTrace(true), this.TMErrorTimer);
             }
         }
 

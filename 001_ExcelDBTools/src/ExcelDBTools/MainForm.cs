@@ -779,7 +779,7 @@ public partial class MainForm : Form
 
         #endregion
 
-        #region joins
+        #region grid rows and editors
 
         /// <summary>
         /// A row added with the navigator joins the settings database, so Save stores it.

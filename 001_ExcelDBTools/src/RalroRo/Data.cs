@@ -156,8 +156,6 @@ namespace RalroRo
                     newBackgroundMessage.maximumRecs = (int)numberOfRecords;
                     newBackgroundMessage.message = message;
                     backgroundworker.ReportProgress(0, newBackgroundMessage);
-
-                    newBackgroundMessage = null;
                 }
             }
             catch (Exception e) { BelmeTo.error_handler(e.Message, e, new StackTrace(true)); }
@@ -210,12 +208,9 @@ namespace RalroRo
                         {
                             offset += count;
                         }
-                        DataTable newTable = new DataTable();
-
                         using (MemoryStream newStream = new MemoryStream(newByteStream))
                         {
-                            newTable = (DataTable)bf.Deserialize(newStream);
-                            return newTable;
+                            return (DataTable)bf.Deserialize(newStream);
                         }
                     }
             }
@@ -266,12 +261,9 @@ namespace RalroRo
                     {
                         offset += count;
                     }
-                    List<T> newList = new List<T>();
-
                     using (MemoryStream newStream = new MemoryStream(newByteStream))
                     {
-                        newList = (List<T>)bf.Deserialize(newStream);
-                        return newList;
+                        return (List<T>)bf.Deserialize(newStream);
                     }
                 }
             }

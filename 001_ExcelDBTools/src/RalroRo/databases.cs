@@ -22,13 +22,13 @@ namespace RalroRo
             // The lookup runs on a thread-pool thread through delegate BeginInvoke, so
             // Data.waitForFinish can keep the UI status updated while the ping and connection
             // attempts block.
-            getSqlServerDatabaseNamesDelegate bc = new getSqlServerDatabaseNamesDelegate(getSqlServerDatabaseNames);
-            IAsyncResult ar = bc.BeginInvoke(dataconnection, null, null);
+            getSqlServerDatabaseNamesDelegate namesDelegate = new getSqlServerDatabaseNamesDelegate(getSqlServerDatabaseNames);
+            IAsyncResult ar = namesDelegate.BeginInvoke(dataconnection, null, null);
             Data.waitForFinish(ref ar, "Please wait - trying to connect to server - this could take a minute or two", setStatus, null);
             // The wait handle is closed before EndInvoke. EndInvoke still returns the result, or
             // rethrows anything that escaped the worker.
             ar.AsyncWaitHandle.Close();
-            return bc.EndInvoke(ar);
+            return namesDelegate.EndInvoke(ar);
         }
 
         public static DataTable getSqlServerDatabaseNames(dataConnections dataconnection)
@@ -99,10 +99,9 @@ namespace RalroRo
         static SqlConnection getSsConnection(dataConnections dataconnection)
         {
             SqlConnection sqlConnection = new SqlConnection();
-            bool? nullable1 = dataconnection.sqlServerIntegrated;
             // A null sqlServerIntegrated counts as false, so SQL login with uid and pwd is the
             // default. Only an explicit true selects Windows integrated security.
-            if (nullable1.GetValueOrDefault() == false || !nullable1.HasValue)
+            if (dataconnection.sqlServerIntegrated.GetValueOrDefault() == false || !dataconnection.sqlServerIntegrated.HasValue)
             {
                 sqlConnection.ConnectionString =
                     String.Format("Data Source={0};uid={1};pwd={2};Connection Timeout={3}", dataconnection.server.Trim(),
@@ -149,27 +148,23 @@ namespace RalroRo
             {
                 using (SqlConnection conn = getSsConnection(dataConnection))
                 {
-                    string connectionType = (dataConnection.tableViewSql == "T" ? "Tables" : "Views");
                     conn.Open();
                     switch (dataConnection.tableViewSql)
                     {
                         case "T":
-                            connectionType = "Tables";
-                            dtTable = conn.GetSchema(connectionType);
+                            dtTable = conn.GetSchema("Tables");
                             break;
                         case "V":
-                            connectionType = "Views";
-                            dtTable = conn.GetSchema(connectionType);
+                            dtTable = conn.GetSchema("Views");
                             break;
                         case "C":
-                            connectionType = "Columns";
                             string[] tabname = dataConnection.tableName.Split('.');
                             // Only the part after the first dot is used as the table restriction,
                             // so "dbo.Orders" filters on "Orders" in any schema. A name with no
                             // dot throws IndexOutOfRange, and the catch then returns the ERROR
                             // table.
                             string[] restr = { null, null, tabname[1], null };
-                            dtTable = conn.GetSchema(connectionType, restr);
+                            dtTable = conn.GetSchema("Columns", restr);
                             DataTable dtIndexes = new DataTable();
                             using (SqlCommand sqlComm = new SqlCommand())
                             {
@@ -266,20 +261,16 @@ namespace RalroRo
                             }
                             break;
                         case "V":
-                            const string connectionType = "Views";
-                            dtTable = conn.GetSchema(connectionType);
+                            dtTable = conn.GetSchema("Views");
                             break;
                         case "C":
-                            const string connectionType2 = "Columns";
                             var tabname = dataConnection.tableName.Split('.');
                             // Here the part before the dot is the schema restriction and the part
                             // after it is the table, unlike the SQL Server path, which drops the
                             // schema.
                             var restr = new[] { null, tabname[0], tabname[1], null };
-                            dtTable = conn.GetSchema(connectionType2, restr);
-                            var dtIndexes = new DataTable();
-                            const string connectionType3 = "Indexes";
-                            dtIndexes = conn.GetSchema(connectionType3, restr);
+                            dtTable = conn.GetSchema("Columns", restr);
+                            var dtIndexes = conn.GetSchema("Indexes", restr);
                             var dtColInfo = new DataTable();
                             using (OdbcCommand colInfoCommand = new OdbcCommand("SELECT table_catalog, table_schema,table_name,column_name, data_type FROM INFORMATION_SCHEMA.COLUMNS WHERE  TABLE_SCHEMA = ? AND TABLE_NAME = ?", conn))
                             {
@@ -343,8 +334,7 @@ namespace RalroRo
                     // driver's own "Tables" schema collection is the fallback.
                     if (dtTable.Rows.Count == 0 && dataConnection.tableViewSql == "T")
                     {
-                        var connectionType3 = "Tables";
-                        dtTable = conn.GetSchema(connectionType3);
+                        dtTable = conn.GetSchema("Tables");
                     }
                 }
                 return dtTable;

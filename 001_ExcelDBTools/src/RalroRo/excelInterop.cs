@@ -47,9 +47,9 @@ namespace RalroRo
                     {
                         // Both -1 and any other size give "Long"; only -2 gives an
                         // autonumber-style counter.
-                        case (int)-1:
+                        case -1:
                             return "Long";
-                        case (int)-2:
+                        case -2:
                             return "counter(1,1)";
                         default:
                             return "Long";
@@ -125,19 +125,15 @@ namespace RalroRo
                 {                 
                     conn.Open();
 
-                    string columntype = "";
                         switch (dataConnection.tableViewSql)
                         {
                             case "T":
-                                columntype = "Tables";
-                                ds = conn.GetSchema(columntype);
+                                ds = conn.GetSchema("Tables");
                                 break;
                             case "V":
-                                columntype = "Views";
-                                ds = conn.GetSchema(columntype);
+                                ds = conn.GetSchema("Views");
                                 break;
                             case "C":    //Columns
-                                columntype = "Columns";
                                 string[] tableinfo; 
                                 string[] restrictions;
 
@@ -156,15 +152,11 @@ namespace RalroRo
                                 // the table is filtered.
                                 restrictions = new string[4] { null, null, tableinfo[1], null };
 
-                                ds = conn.GetSchema(columntype, restrictions);     //Tables
+                                ds = conn.GetSchema("Columns", restrictions);
 
-                                DataTable indexDT = new DataTable();
+                                DataTable indexDT = conn.GetSchema("Indexes", restrictions);
 
-                                columntype = "Indexes";
-                                indexDT = conn.GetSchema(columntype, restrictions);
-
-                                DataTable Schema = new DataTable();
-                                Schema = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Columns, new object[] { null, null, tableinfo[1], null });
+                                DataTable Schema = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Columns, new object[] { null, null, tableinfo[1], null });
 
                                 // The provider's numeric DATA_TYPE column is removed and re-added
                                 // as a string, so it ends up after the new flag columns and holds
@@ -185,7 +177,7 @@ namespace RalroRo
                                         {
                                             // An index row whose non_unique text contains "0"
                                             // marks the column unique.
-                                            bool uniqueColumn = drI["non_unique"].ToString().Contains("0") ? true : false;
+                                            bool uniqueColumn = drI["non_unique"].ToString().Contains("0");
 
                                             // Once a column is marked unique, a later index row
                                             // cannot clear it. The loop stops at the first index
@@ -326,12 +318,10 @@ namespace RalroRo
 
             try
             {
-                DataTable excelSchema = new DataTable();
-
                 using (OleDbConnection conn = new OleDbConnection(getExcelOledbConString(excelFilename, hdrHasTitles)))
                 {
                     conn.Open();
-                    excelSchema = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables,null);
+                    DataTable excelSchema = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables,null);
 
                     foreach (DataRow row in excelSchema.Rows)
                     {
@@ -398,17 +388,14 @@ namespace RalroRo
             string xlsx = @"Provider=Microsoft.ACE.OLEDB.12.0;Data Source=XLS;Mode=ReadWrite;Extended Properties=""Excel 12.0 Xml;HDR=YES""";
             string r = null;
 
-            string excelExtn = null;
-
-            excelExtn = excelFilename;
-            string excelFormat = System.IO.Path.GetExtension(excelExtn);
+            string excelFormat = System.IO.Path.GetExtension(excelFilename);
 
             switch (excelFormat?.ToLowerInvariant())
             {
                 case (".xls"):
                     // The placeholder XLS is replaced by the whole path. The extension check
                     // ignores case, so ".XLS" reads as ".xls".
-                    r = xls.Replace("XLS", excelExtn);
+                    r = xls.Replace("XLS", excelFilename);
                     if (!headerHasTitles)
                     {
                         // Replaces the header flag only, so the path keeps its letters.
@@ -416,7 +403,7 @@ namespace RalroRo
                     }
                     break;
                 case (".xlsx"):
-                    r = xlsx.Replace("XLS", excelExtn);
+                    r = xlsx.Replace("XLS", excelFilename);
                     if (!headerHasTitles)
                     {
                         r = r.Replace("HDR=YES", "HDR=NO");
@@ -437,22 +424,19 @@ namespace RalroRo
             string xlsx = @"Provider=Microsoft.ACE.OLEDB.12.0;Data Source=XLS;Extended Properties=""Excel 12.0 Xml;HDR=YES;IMEX=1""";
             string r = null;
 
-            string excelExtn = null;
-
-            excelExtn = excelFilename;
-            string excelFormat = System.IO.Path.GetExtension(excelExtn);
+            string excelFormat = System.IO.Path.GetExtension(excelFilename);
 
             switch (excelFormat?.ToLowerInvariant())
             {
                 case (".xls"):
-                    r = xls.Replace("XLS", excelExtn);
+                    r = xls.Replace("XLS", excelFilename);
                     if (!headerHasTitles)
                     {
                         r = r.Replace("HDR=Yes", "HDR=No");
                     }
                     break;
                 case (".xlsx"):
-                    r = xlsx.Replace("XLS", excelExtn);
+                    r = xlsx.Replace("XLS", excelFilename);
                     if (!headerHasTitles)
                     {
                         r = r.Replace("HDR=YES", "HDR=NO");
@@ -467,7 +451,7 @@ namespace RalroRo
         }
 
         //EXCEL Management
-        public static void releaseObjectII(object obj)
+        public static void releaseObject(object obj)
         {
             try
             {

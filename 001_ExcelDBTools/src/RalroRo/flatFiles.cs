@@ -185,7 +185,6 @@ namespace RalroRo
                     }
 
                     lineArray = null;
-                    lineArray = null;
                     // Every 10,000 lines a full collection is forced to limit memory use on large
                     // files.
                     if ((linectr % 10000) == 0)
