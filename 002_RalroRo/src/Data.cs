@@ -111,9 +111,9 @@ namespace RalroRo
         public static void getDataBackground(ref System.Data.DataTable resultTable, dataConnections dataConnectionsRec, int numberOfRecords, Boolean testonly )
         {
 
-            getDataDelegate addDelegate = new getDataDelegate(getData);
-            System.IAsyncResult cookie = addDelegate.BeginInvoke(dataConnectionsRec, numberOfRecords, testonly, null, null);
-            resultTable = addDelegate.EndInvoke(cookie);
+            getDataDelegate dataDelegate = new getDataDelegate(getData);
+            System.IAsyncResult cookie = dataDelegate.BeginInvoke(dataConnectionsRec, numberOfRecords, testonly, null, null);
+            resultTable = dataDelegate.EndInvoke(cookie);
             cookie.AsyncWaitHandle.Close();
              
         }
@@ -151,13 +151,12 @@ namespace RalroRo
             {
                 if (backgroundworker != null)
                 {
-                    backgroundMessage waa = new backgroundMessage();
-                    waa.directive = directive; // 'T' total
+                    backgroundMessage newBackgroundMessage = new backgroundMessage();
+                    newBackgroundMessage.directive = directive; // 'T' total
                     // The long count is cast to int and wraps past int.MaxValue.
-                    waa.maximumRecs = (int) numberOfRecords;
-                    waa.message = message;
-                    backgroundworker.ReportProgress(0, waa);
-                    waa = null;
+                    newBackgroundMessage.maximumRecs = (int) numberOfRecords;
+                    newBackgroundMessage.message = message;
+                    backgroundworker.ReportProgress(0, newBackgroundMessage);
                 }
             }
             catch( Exception ex)
@@ -186,7 +185,7 @@ namespace RalroRo
                 bf.Serialize(ms, inTable);
                 // GetBuffer returns the whole internal buffer, whose length can exceed the bytes
                 // written, so totalByteCount may include trailing zero padding.
-                totalByteCount = (int) ms.GetBuffer().Length;
+                totalByteCount = ms.GetBuffer().Length;
                 //now that I've actually conducted the serialization of the list,
                 //I'm going to create another MemoryStream, establish a gzip
                 //config... and actually conduct an IO copy of the stream to the
@@ -231,11 +230,9 @@ namespace RalroRo
                         offset += count;
                     }
 
-                    System.Data.DataTable outValue = new System.Data.DataTable();
                     using (MemoryStream outStream = new MemoryStream(cBuffer))
                     {
-                        outValue = (System.Data.DataTable)bf.Deserialize(outStream);
-                        return outValue;
+                        return (System.Data.DataTable)bf.Deserialize(outStream);
                     }
                 }
             }
@@ -258,7 +255,7 @@ namespace RalroRo
                 //the object I want to serialize, and a stream to write the serialized
                 //representation to.
                 bf.Serialize(ms, inputList);
-                totalByteCount = (int)ms.GetBuffer().Length;
+                totalByteCount = ms.GetBuffer().Length;
                 //now that I've actually conducted the serialization of the list,
                 //I'm going to create another MemoryStream, establish a gzip
                 //config... and actually conduct an IO copy of the stream to the
@@ -295,11 +292,9 @@ namespace RalroRo
                         offset += count;
                     }
 
-                    List<T> outValue = new List<T>();
                     using (MemoryStream outStream = new MemoryStream(cBuffer))
                     {
-                        outValue = (List<T>)bf.Deserialize(outStream);
-                        return outValue;
+                        return (List<T>)bf.Deserialize(outStream);
                     }
                 }
             }

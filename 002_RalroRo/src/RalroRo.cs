@@ -45,7 +45,7 @@ namespace RalroRo
         public void AutoOpen()
         {
             setInvariantSqlServerCompactDataProvider();
-            ExcelIntegration.RegisterUnhandledExceptionHandler(ExcelErrorHandler); ;
+            ExcelIntegration.RegisterUnhandledExceptionHandler(ExcelErrorHandler);
             set_version();
             _excelDb = util.getSettingsDatabaseConnection(true, _sharedDatabase);
             _connectionString = util._connectionString;
@@ -321,7 +321,6 @@ namespace RalroRo
             ExcelDna.Integration.XlCall.Excel(ExcelDna.Integration.XlCall.xlfGetCell, 6, activeCell);
             var cellRef = ExcelDna.Integration.XlCall.Excel(ExcelDna.Integration.XlCall.xlfCaller);
             var name_of_node = ExcelDna.Integration.XlCall.Excel(ExcelDna.Integration.XlCall.xlfReftext, cellRef);
-            var refi = ExcelDna.Integration.XlCall.xlfGetDef;
             var s = ExcelDna.Integration.XlCall.Excel(ExcelDna.Integration.XlCall.xlfGetDef, name_of_node);
 
             return s;
@@ -330,8 +329,6 @@ namespace RalroRo
         [ExcelFunction(IsMacroType = true)]
         private static Func<object, object, string> Make2ParameterSqlServer(object inval1, object inval2, string functName)
         {
-            System.Reflection.MethodBase currentFunction = System.Reflection.MethodBase.GetCurrentMethod();
-            var refi = currentFunction.Attributes;
             Func<object, object, string> result = delegate (object inputArg1, object inputArg2)
             {
                 return singleParameterSQLServer(new object[]{
@@ -506,9 +503,6 @@ namespace RalroRo
         {
             Func<int, string, string> result = delegate (int i, string s)
             {
-                MethodBase currentFunction = System.Reflection.MethodBase.GetCurrentMethod();
-                var a = currentFunction.GetCustomAttributes(true);
-                var refi = ExcelDna.Integration.XlCall.xlfGetDef;
                 ExcelDna.Integration.ExcelReference activeCell = (ExcelReference)ExcelDna.Integration.XlCall.Excel(ExcelDna.Integration.XlCall.xlfCaller);
                 object pr = ExcelDna.Integration.XlCall.Excel(ExcelDna.Integration.XlCall.xlfGetCell, 6, activeCell);
 
@@ -535,7 +529,6 @@ namespace RalroRo
             var argno = 0;
             openedConnections thisFunctionConnection = null;
 
-            var s = new Object();
             try
             {
                 // The expiry check runs before any connection is taken, so an expired product
@@ -544,7 +537,6 @@ namespace RalroRo
                 {
                     return "Product Expired.";
                 }
-                Process thisProcess = System.Diagnostics.Process.GetCurrentProcess();
                 // Relies on create having cached the header. An unknown name gives null, and the
                 // connection lookup then throws into the catch.
                 var thisFunctionHdr = _sqlHdr.FirstOrDefault(p => p.functionName == functionName);//Function detail should already have been loaded in create above
@@ -609,7 +601,7 @@ namespace RalroRo
                             case "S":
                                 if (thisFunctionConnection.sqlCon == null || thisFunctionConnection.sqlCon.State == ConnectionState.Closed)
                                 {
-                                    thisFunctionConnection.sqlCon = (SqlConnection)Data.getOpenedDataConnection(thisFunctionConnection.connection); ;
+                                    thisFunctionConnection.sqlCon = (SqlConnection)Data.getOpenedDataConnection(thisFunctionConnection.connection);
                                     if (thisFunctionConnection.sqlCon == null)
                                     {
                                         return "Connection to SS failure.  Check message center for more info.";
@@ -630,7 +622,7 @@ namespace RalroRo
                             case "E":
                                 if (thisFunctionConnection.oledbCon == null || thisFunctionConnection.oledbCon.State == ConnectionState.Closed)
                                 {
-                                    thisFunctionConnection.oledbCon = excelInterop.getOpenedOledbConnection(thisFunctionConnection.connection); ;
+                                    thisFunctionConnection.oledbCon = excelInterop.getOpenedOledbConnection(thisFunctionConnection.connection);
                                     if (thisFunctionConnection.oledbCon == null)
                                     {
                                         return "Connection Excel failure.  Check message center for more info.";

@@ -27,11 +27,11 @@ namespace RalroRo
 
             // Runs the lookup on a pool thread and polls until it finishes, so a slow connect does
             // not throw a timeout here.
-            getSqlServerDatabaseNamesDelegate addDelegate = new getSqlServerDatabaseNamesDelegate(getSqlServerDatabaseNames);
-            System.IAsyncResult cookie = addDelegate.BeginInvoke(dataconnection, null, null);
+            getSqlServerDatabaseNamesDelegate namesDelegate = new getSqlServerDatabaseNamesDelegate(getSqlServerDatabaseNames);
+            System.IAsyncResult cookie = namesDelegate.BeginInvoke(dataconnection, null, null);
             Data.waitForFinish(ref cookie, "Please wait - trying to connect to server - this could take a minute or two");
             cookie.AsyncWaitHandle.Close();
-            return (addDelegate.EndInvoke(cookie));
+            return (namesDelegate.EndInvoke(cookie));
 
         }
 
@@ -298,10 +298,9 @@ namespace RalroRo
                 using (SqlConnection conn = getSsConnection(dataConnection))
                 {
                     // tableViewSql "T" lists base tables; any other value lists views.
-                    string
-                     connectionSettings = dataConnection.tableViewSql == "T" ? "BASE TABLE" : "VIEW";
+                    string tableType = dataConnection.tableViewSql == "T" ? "BASE TABLE" : "VIEW";
                     conn.Open();
-                    using (SqlDataAdapter da = new SqlDataAdapter($"select * from INFORMATION_SCHEMA.TABLES WITH (NOLOCK) WHERE TABLE_TYPE = '{connectionSettings}'", conn))
+                    using (SqlDataAdapter da = new SqlDataAdapter($"select * from INFORMATION_SCHEMA.TABLES WITH (NOLOCK) WHERE TABLE_TYPE = '{tableType}'", conn))
                     {
                         da.SelectCommand.CommandTimeout = 0;
                         da.Fill(returnTable);
@@ -570,21 +569,21 @@ namespace RalroRo
             {
                 return (result);
             }
-            int result2 = 0;
+            int retcode = 0;
 
             System.Text.StringBuilder sDSN = new System.Text.StringBuilder(1024);
             System.Text.StringBuilder sDSNDesc = new System.Text.StringBuilder(1024);
 
 
 
-            int resultDesc = 0;
-            int resultAttributes = 0;
+            int dsnLength = 0;
+            int descLength = 0;
             // Direction 1 fetches the next DSN; any non-zero return, including no more data, ends
             // the loop.
-            while (result2 == 0)
+            while (retcode == 0)
             {
-                result2 = OdbcWrapper.SQLDataSources(envHandle, 1, sDSN, sDSN.Capacity, ref resultDesc, sDSNDesc, sDSNDesc.Capacity, ref resultAttributes);
-                if (result2 == 0 && !string.IsNullOrEmpty(sDSN.ToString()))
+                retcode = OdbcWrapper.SQLDataSources(envHandle, 1, sDSN, sDSN.Capacity, ref dsnLength, sDSNDesc, sDSNDesc.Capacity, ref descLength);
+                if (retcode == 0 && !string.IsNullOrEmpty(sDSN.ToString()))
                 {
                     result.Add(sDSN.ToString().Trim());
                 }

@@ -61,7 +61,6 @@ namespace RalroRo
             try
             {
                 var connString = ConfigurationManager.ConnectionStrings["DraleTraEntities"];
-                string s = Directory.GetCurrentDirectory();
 
 
 
@@ -70,9 +69,9 @@ namespace RalroRo
 
 
                 // determine LocalApplicationData path.
-                string localFolder1 = Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData);
+                string local_app_path = Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData);
 
-                string localFolder2 = Path.Combine(localFolder1, "Seltevan,LLC");
+                string local_data_directory = Path.Combine(local_app_path, "Seltevan,LLC");
 
                 string workingdatabase = "";
 
@@ -93,15 +92,13 @@ namespace RalroRo
                 else
                 {
                     // The existence of the local file is not checked here.
-                    workingdatabase = Path.Combine(localFolder2, "DraleTra.sdf");
+                    workingdatabase = Path.Combine(local_data_directory, "DraleTra.sdf");
                 }
 
-                connection = @workingdatabase;
+                connection = workingdatabase;
 
 
-                DraleTraEntities _excelDB = new DraleTraEntities("Data Source=\"" + connection + "\";", false);
-
-                DraleTraEntities _excelDB2 = new DraleTraEntities("Data Source=\"" + connection + "\";");
+                DraleTraEntities _excelDB = new DraleTraEntities("Data Source=\"" + connection + "\";");
 
                 // Kept without quotes around the path, unlike the string given to the context.
                 _connectionString = "Data Source=" + connection + ";";
@@ -111,7 +108,7 @@ namespace RalroRo
                 if (writeLog) { BelmeTo.error_handler(connection); }
 
 
-                return _excelDB2;
+                return _excelDB;
             }
             catch (Exception e)
             {
