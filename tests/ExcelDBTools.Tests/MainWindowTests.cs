@@ -11,11 +11,11 @@ using Xunit;
 namespace ExcelDBTools.Tests
 {
     /// <summary>
-    /// The desktop jobs through the main window's own controls and handlers, on the run's
+    /// The desktop tool used through the main window's own controls and handlers, on the run's
     /// PostgreSQL data source (ODBC DSN "exceldbtools").
     /// </summary>
     [Collection("tool")]
-    public class JobTests
+    public class MainWindowTests
     {
         /// <summary>
         /// An ODBC connection made as a user makes it: type and description in the grid, the DSN

@@ -37,7 +37,7 @@ namespace ExcelDBTools.Tests
             db.sqlDtl.Add(new sqlDtl { SqlId = function.SqlId, SqlDtlId = 3, paramName = "gone", dataType = "text", paramType = "E" });
             db.SaveChanges();
 
-            var builder = (AddSql)JobTests.openEditor(function, "Action1");
+            var builder = (AddSql)MainWindowTests.openEditor(function, "Action1");
             Assert.Equal("public.products/p", string.Join("|", builder._tablesSelected.Select(t => t.schemaAndTableName + "/" + t.tableAlias)));
             Assert.Equal("public.products.name", string.Join("|", builder._fieldsSelected.Select(f => f.realTableName + "." + f.justFieldName)));
             Assert.Equal("region?1|code?2", string.Join("|", builder._filtersSelected.Select(f => f.justFieldName + "?" + f.sqlDtlId)));
@@ -57,7 +57,7 @@ namespace ExcelDBTools.Tests
         {
             MainForm form = Tool.Form;
             var function = storeFunction(Tool.Get<DraleTraEntities>("_db"), "JOINS", true, "SELECT p.name AS label, p.price * 2 FROM public.products p INNER JOIN public.products q ON p.code = q.code INNER JOIN public.products r ON q.code = r.code WHERE p.region = ?1");
-            var builder = (AddSql)JobTests.openEditor(function, "Action1");
+            var builder = (AddSql)MainWindowTests.openEditor(function, "Action1");
             Assert.Equal("public.products/p|public.products/q|public.products/r", string.Join("|", builder._tablesSelected.Select(t => t.schemaAndTableName + "/" + t.tableAlias)));
             Assert.Equal("public.products.name|public.products.price", string.Join("|", builder._fieldsSelected.Select(f => f.realTableName + "." + f.justFieldName)));
 
