@@ -10,7 +10,6 @@ using System.Data.Entity;
 using System.Linq;
 using System.Data.Common;
 using System.Windows.Forms;
-using System.Reflection;
 using System.Security.Cryptography;
 using Microsoft.Win32;
 using System.Runtime.InteropServices;
@@ -680,7 +679,6 @@ namespace RalroRo
                     }
                 }
                 result = Data.getSingleValueResultFromOpenConnection(thisFunctionConnection, subRes2, Convert.ToBoolean(thisFunctionHdr.multipleResultAllowed)).ToString();
-                thisFunctionConnection.isBusy = false;
                 return result;
 
             }
